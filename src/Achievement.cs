@@ -1,0 +1,38 @@
+using UnityEngine;
+
+public class Achievement : MonoBehaviour {
+
+	public int rewardId;
+	public string rewardName;
+	public string rewardDescription;
+	public int rewadlevel;
+	public string nextCondition;
+	public GameObject AchievmentToShow;
+
+	float _distTolabel = 0.2f;
+
+	public virtual void makeEvent()
+	{
+		
+	}
+
+	public virtual void Destroy()
+	{
+		// This removes only this component, not its GameObject.
+		Destroy(this);
+	}
+	public void ShowAchievment()
+	{
+		
+		if (AchievmentToShow != null)
+		{
+            GameObject go = (GameObject)Instantiate(AchievmentToShow);
+            Frog fr = Events.GetPlayer();
+			// The label sits 0.2 behind the frog and 0.07 (0.35 × 0.2) below it, then is parented
+			// so it follows.
+			go.transform.position = fr.transform.position - fr.transform.forward * _distTolabel - fr.transform.up * 0.35f * _distTolabel;
+			go.transform.parent = fr.transform;
+			go.transform.localRotation = Quaternion.Euler(0, 0, 0);
+		}
+	}
+} 

@@ -1,0 +1,160 @@
+using UnityEngine;
+using System;
+
+/// <summary>
+/// Sends the local frog's pose every frame, turns opponent messages into the remote frog's moves,
+/// and keeps both scores.
+/// </summary>
+public class MultiplayerController : MonoBehaviour {
+
+    
+    public MultiplayerConnectionController mtpcc;
+    public int maxScore = 3;
+    public Transform playerObjectRoot;
+    public GameObject playerObject;
+    public NetPlayerConroller netPlayerObject;
+    public Transform serverSapunPoint;
+    public Transform clientSapunPoint;
+    public MultiplayerGamePlayGui multiGui;
+    public GameObject sworm;
+    public int myScore = 0;
+    public int playerScore = 0;
+    public GameObject connectedGameObject;
+    public GameObject netPlayerPrefab;
+
+
+	public GameObject playerPrefab;
+
+	public Transform spaunObject;
+
+    bool playerSpauned = false;
+    public string serviceType = "_onetouchconnect._tcp.";
+    public string serviceName = "";
+    public int portNumber = 10000;
+    bool doneTesting = true;
+    public GameObject minusOne;
+    
+    /// <summary>
+    /// Subscribes to the fly events once per spawn. ResetState unsubscribes and clears
+    /// playerSpauned, so the next Update subscribes again without doubling up.
+    /// </summary>
+    void SpaunPlayer()
+    {
+        if (!playerSpauned)
+        {
+            Vector3 sapunPos; 
+            // Each role places its own frog at the opposite role's point. ReceiveEvent mirrors
+            // this, so the two frogs on one device never share a spawn point.
+            if (mtpcc.role == MultiplayerConnectionController.Role.Server)
+                sapunPos = clientSapunPoint.position;
+            else
+                sapunPos = serverSapunPoint.position;
+            
+            playerObjectRoot.position = sapunPos; 
+            playerSpauned = true;
+            Events.FrogEatFly += FrogEatFly;
+            Events.FrogDetectedFly += FrogDetectedFly;
+        }
+    }
+    
+    private void UpdateScore()
+    {
+        // The display is left unchanged once either score goes above maxScore.
+        if (myScore > maxScore)
+            return;
+        
+        if (playerScore > maxScore)
+            return;
+        multiGui.SetScores(myScore);
+    }
+    
+    public void ResetState()
+    {
+        if (netPlayerObject != null)
+            Destroy(netPlayerObject.gameObject);
+        playerSpauned = false;
+        netPlayerObject = null;
+        myScore = 0;
+        playerScore = 0;
+        UpdateScore();
+        Events.FrogEatFly -= FrogEatFly;
+        Events.FrogDetectedFly -= FrogDetectedFly;
+    }
+	// Update is called once per frame
+	void Update () 
+    {
+        Bluetooth bt = Bluetooth.Instance();
+        // The field order is angle x, angle y, then position x, y, z. ReceiveEvent reads
+        // events[1..5] in this same order.
+        bt.Send("upd:" + playerObject.transform.eulerAngles.x.ToString() +
+                    ":" + playerObject.transform.eulerAngles.y.ToString() +
+                    ":" + playerObject.transform.position.x.ToString() +
+                    ":" + playerObject.transform.position.y.ToString() +
+                    ":" + playerObject.transform.position.z.ToString()
+               );
+        if (!playerSpauned)
+        {
+            SpaunPlayer();
+        }
+	}
+    
+    public void FrogEatFly(Fly fl, Frog fr)
+    {
+        // Catches stop counting at maxScore. Each catch moves one point from the opponent's tally
+        // to ours.
+        if (myScore >= maxScore)
+            return;
+        myScore++;
+        playerScore--;
+        // The peer sets its playerScore to this number and takes one from its own myScore. For
+        // example, going from 1 to 2 sends "hit:2".
+        Bluetooth.Instance().Send("hit:" + myScore);
+        UpdateScore();
+    }
+    
+    public void FrogDetectedFly(Frog fl, Fly fr)
+    {
+        Bluetooth.Instance().Send("detect:0");
+    }
+
+    public void ReceiveEvent(string readMessage)
+    {
+        // The remote frog is created lazily on the first message, so it comes back after
+        // ResetState or a lost connection has destroyed it.
+        if (netPlayerObject == null)
+        {
+            bool isClient = mtpcc.role == MultiplayerConnectionController.Role.Client;
+            Vector3 sapunPos = (isClient ? clientSapunPoint.position : serverSapunPoint.position);
+            GameObject go = (GameObject)GameObject.Instantiate(netPlayerPrefab, sapunPos, new Quaternion());
+            netPlayerObject = go.GetComponent<NetPlayerConroller>();
+        }
+
+        string upd = readMessage;
+        string[] events = upd.Split(new char[]{':'});
+        switch (events[0])
+        {
+        case "upd":
+            netPlayerObject.UpdateState(float.Parse(events[1]), float.Parse(events[2]), float.Parse(events[3]), float.Parse(events[4]), float.Parse(events[5]));
+            break;
+        case "hit":
+            netPlayerObject.TongueAction();
+            GameObject gog = (GameObject)GameObject.Instantiate(minusOne);
+            gog.transform.position = netPlayerObject.transform.position;
+            
+            playerScore = int.Parse(events[1]);
+            myScore--;
+            UpdateScore();
+            break;
+        case "detect":
+            netPlayerObject.FindFLy();
+            break;
+        }
+    }
+
+    void OnDestroy()
+    {
+    	Events.FrogEatFly -= FrogEatFly;
+        Events.FrogDetectedFly -= FrogDetectedFly;
+        BluetoothEventListener.doneReadingEvent -= this.ReceiveEvent;
+    }
+}
