@@ -30,7 +30,7 @@ public class Aim : MonoBehaviour {
         myAim = _aim;
         if (_aim != null)
         {
-            if (myAim._flyAnimal.Equals(Unit.flyAnimals.fly))
+            if (myAim._flyAnimal.Equals(Unit.flyAnimal.fly))
             {
                 flyAim.SetActive(true);
                 fishAim.SetActive(false);

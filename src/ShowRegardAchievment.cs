@@ -62,7 +62,7 @@ public class ShowRegardAchievment : GuiItem {
 			return "For Next " + GlobalStorage.Init.flyDeadCount.ToString() + "/" + nextCondition;
 
 		case typeMessage.garbageCollector:
-			Debug.Log(GlobalStorage.Init.CheckCointInReward(group).ToString());
+			Debug.Log(GlobalStorage.Init.CheckCountInRewardGroup(group).ToString());
 			return "For Next " + GlobalStorage.Init.CheckCountInRewardGroup(group).ToString() + "/" + nextCondition;
 
 
