@@ -104,10 +104,10 @@ public class BigTotalScore : TotalScore {
         // at least as long as flyesCount, and the inventory arrays must cover every index.
         for (int a = 0; a < flyesCount.Count; a++) {
             if (a != 0) {
-                // The count slot shows the coefficient and the coef slot the count; e.g. coef 3
-                // and count 4 show "3", "x 4 =", "12".
-                flyesCount[a].GetComponent<TextMesh>().text = inventory.flyScoreCoef[a].ToString();
-                flyesCoef[a].GetComponent<TextMesh>().text = "x " + inventory.flyCounts[a].ToString() + " =";
+                // The count slot shows the count and the coef slot the coefficient, as in Bees();
+                // e.g. count 4 and coef 3 show "4", "x 3 =", "12".
+                flyesCount[a].GetComponent<TextMesh>().text = inventory.flyCounts[a].ToString();
+                flyesCoef[a].GetComponent<TextMesh>().text = "x " + inventory.flyScoreCoef[a].ToString() + " =";
                 flyesTotal[a].GetComponent<TextMesh>().text = (inventory.flyScoreCoef[a] * inventory.flyCounts[a]).ToString();
             }
         }
