@@ -9,12 +9,57 @@ public class FlowController : Controller {
         MainMenuScene, Stage1, Stage2, Stage3
     }
 
+    //the level being played; Inventory saves its progress under this id
     public static int CurrentLevelId;
 
     public Frog player;
     public bool timeMode;
     public float timerToDeath;
 
+    //EndOfTime comes every frame once the countdown is out; the level ends on the first
+    private bool levelEnded;
+
     public override void Init() {
+        Events.ChangeStage += ChangeStage;
+        Events.ActivateNewState += ActivateNewState;
+        Events.ExitState += ExitState;
+        Events.EndOfTime += EndOfTime;
+    }
+
+    //leave this scene for the stage: a finished level saves its results first
+    private void ChangeStage(StageNames stage, int levelId) {
+        // The menu has an Inventory too, for the saved scores; only a level's results are saved.
+        if (Application.loadedLevelName != StageNames.MainMenuScene.ToString() && Events.SaveLevelData != null) {
+            Events.SaveLevelData();
+        }
+        CurrentLevelId = levelId;
+        Application.LoadLevel(stage.ToString());
+    }
+
+    //a completed stage activates the next one, which exits it when the player enters
+    private void ActivateNewState(State lastState, State newState) {
+        // A TimeState calls Complete every frame after its time; the next stage is activated once.
+        if (!newState.gameObject.activeSelf) {
+            newState.Activate(lastState);
+        }
+    }
+
+    private void ExitState(State state) {
+        state.Exit();
+    }
+
+    //the countdown is out: the level ends and goes back to the menu
+    private void EndOfTime() {
+        if (!levelEnded) {
+            levelEnded = true;
+            ChangeStage(StageNames.MainMenuScene, CurrentLevelId);
+        }
+    }
+
+    private void OnDestroy() {
+        Events.ChangeStage -= ChangeStage;
+        Events.ActivateNewState -= ActivateNewState;
+        Events.ExitState -= ExitState;
+        Events.EndOfTime -= EndOfTime;
     }
 }
