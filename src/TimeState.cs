@@ -10,14 +10,14 @@ public class TimeState : State {
     /// </summary>
     bool infinity;
 
-    public override void Activate ()
+    public override void Activate (State _lastState)
     {
         if(time == 0){
             infinity = true;
         }
         timer = 0;
         enterStay = false;
-        base.Activate ();
+        base.Activate (_lastState);
     }
 
     public override void Enter ()
