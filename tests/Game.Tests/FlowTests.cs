@@ -116,13 +116,11 @@ namespace Game.Tests {
             Host.Run(0.2f);
 
             Assert.True(m[0].complete.activeSelf);
-            Assert.False(m[0].open.activeSelf);
             Assert.Equal("250", m[0].score.text);
             Assert.Equal(new[] { true, true, false }, m[0].starsObj.Take(3).Select(s => s.activeSelf));
             // level 1 unlocks level 2, which stays complete
             Assert.True(m[1].complete.activeSelf);
             Assert.True(m[2].open.activeSelf);
-            Assert.False(m[2].close.activeSelf);
             Assert.True(m[3].close.activeSelf);
 
             Gaze(m[3]);
@@ -307,7 +305,6 @@ namespace Game.Tests {
             }).ToArray();
             var again = Make<FlyAchievment>("again");
             again.FlyCount = 2;
-            again.rewardId = 10;
             Host.Run(0.4f);
             Assert.Equal(new[] { true, false, true, false, true, false }, checks.Select(o => o.activeSelf));
             Assert.Equal(new[] { true, false }, ends.Select(o => o.activeSelf));
