@@ -186,9 +186,8 @@ namespace Game.Tests {
             Show(ShowGuiObject.guiElements.scoreWithStars, 0).levelId = 3;
             Host.Step();
             var window = Made<ScoreWithStars>("stars");
-            // With GlobalStorage filled these are the saved 2 stars and "25".
-            Assert.Equal(GlobalStorage.Init.getStars(3), window.stars.Count(s => s.activeSelf));
-            Assert.Equal(GlobalStorage.Init.getScore(3).ToString(), Text(window.score));
+            Assert.Equal(2, window.stars.Count(s => s.activeSelf));
+            Assert.Equal("25", Text(window.score));
         }
     }
 }
