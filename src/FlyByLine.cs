@@ -61,6 +61,7 @@ public class FlyByLine : UnitsBehaviour {
         meFly = (Fly)_meUnit;
         // The base receives zero life time, so the move ends only through checkEnd.
         base.SetStartParametrs(action,0, _meUnit);
+        lastDist = distance;
         stop = false;
         start = true;
         aps = 0;
