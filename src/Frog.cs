@@ -25,6 +25,55 @@ public class Frog : Unit {
     [HideInInspector]
     public BaseOject unitIDetected;
 
+    void Awake() {
+        Events.GetPlayer += GetPlayer;
+    }
+
+    private Frog GetPlayer() {
+        return this;
+    }
+
+    protected override void AfterStart() {
+        startLevelTime = Time.time;
+        //the gaze (the tongue's reach) as the level starts
+        BoxCollider gaze = GetComponent<BoxCollider>();
+        if (gaze != null) {
+            ColliderStartPoint = gaze.center;
+        }
+    }
+
+    protected override void AfterUpdate() {
+        //what stays in the gaze was checked again this frame
+        checkOnTriggerStay = false;
+    }
+
+    //the gaze meets something: a fly, a bad fly or a marker
+    void OnTriggerEnter(Collider other) {
+        BaseOject triggered = other.GetComponent<BaseOject>();
+        // An eaten fly held in the mouth has its BaseOject off and is no target.
+        if (triggered != null && triggered.enabled && Events.FrogDetectedObject != null) {
+            Events.FrogDetectedObject(this, triggered);
+        }
+    }
+
+    //after a bite what is still in the gaze is detected again
+    void OnTriggerStay(Collider other) {
+        if (checkOnTriggerStay) {
+            OnTriggerEnter(other);
+        }
+    }
+
+    void OnTriggerExit(Collider other) {
+        BaseOject triggered = other.GetComponent<BaseOject>();
+        if (triggered != null && triggered.enabled && Events.FrogLostObject != null) {
+            Events.FrogLostObject(this, triggered);
+        }
+    }
+
     public void MakeMove(int type) {
+    }
+
+    void OnDestroy() {
+        Events.GetPlayer -= GetPlayer;
     }
 }

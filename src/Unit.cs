@@ -25,6 +25,9 @@ public class Unit : BaseOject {
     protected Func<Unit, Vector3> newAimFunction;
     protected Func<Unit, Vector3> newRunAimFunction;
 
+    //the behaviour started last; it is off again once it has ended
+    protected UnitsBehaviour currentBehaviour;
+
     public void AddNewAimFunction(Func<Unit, Vector3> function) {
         newAimFunction = function;
     }
@@ -33,7 +36,35 @@ public class Unit : BaseOject {
         newRunAimFunction = function;
     }
 
+    //the behaviour of that type goes on toward newAim, every other behaviour of the unit goes off
     public void SetCurrentBehaviour(Type behaviour, Action returnFunction, float liveTime) {
+        UnitsBehaviour chosen = null;
+        foreach (UnitsBehaviour b in GetComponents<UnitsBehaviour>()) {
+            if (chosen == null && b.GetType() == behaviour) {
+                chosen = b;
+            }
+        }
+        StartBehaviour(chosen, returnFunction, liveTime);
+    }
+
+    protected void StartBehaviour(UnitsBehaviour chosen, Action returnFunction, float liveTime) {
+        foreach (UnitsBehaviour b in GetComponents<UnitsBehaviour>()) {
+            if (b != chosen) {
+                b.enabled = false;
+            }
+        }
+        currentBehaviour = chosen;
+        if (chosen != null) {
+            chosen.enabled = true;
+            chosen.SetStartParametrs(returnFunction, liveTime, this);
+        }
+    }
+
+    private void Start() {
+        this.AfterStart();
+    }
+    private void Update() {
+        this.AfterUpdate();
     }
 
     protected virtual void AfterStart() {
