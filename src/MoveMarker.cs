@@ -10,7 +10,7 @@ public class MoveMarker : Marker {
 	public bool firstMarker;
 	protected bool iAmWorking;
 	/// <summary>
-	/// Static and shared across scenes, so it holds every registered jump marker.
+	/// Static and shared across scenes; a marker leaves it when it is used or destroyed.
 	/// </summary>
 	protected static List<Marker> markersMove;
 
@@ -113,5 +113,6 @@ public class MoveMarker : Marker {
 	}
 
 	void OnDestroy () {
+		if(markersMove != null) markersMove.Remove(this);
 	}
 }
