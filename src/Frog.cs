@@ -25,8 +25,13 @@ public class Frog : Unit {
     [HideInInspector]
     public BaseOject unitIDetected;
 
+    //the gaze collider's depth as the level starts
+    private float colliderStartSize;
+    private bool underWater;
+
     void Awake() {
         Events.GetPlayer += GetPlayer;
+        Events.NewTongueSize += NewTongueSize;
     }
 
     private Frog GetPlayer() {
@@ -39,12 +44,43 @@ public class Frog : Unit {
         BoxCollider gaze = GetComponent<BoxCollider>();
         if (gaze != null) {
             ColliderStartPoint = gaze.center;
+            colliderStartSize = gaze.size.z;
         }
     }
 
     protected override void AfterUpdate() {
         //what stays in the gaze was checked again this frame
         checkOnTriggerStay = false;
+        CheckWater();
+    }
+
+    //the frog is under water while its head is inside a collider tagged Water
+    private void CheckWater() {
+        bool under = false;
+        foreach (GameObject water in GameObject.FindGameObjectsWithTag("Water")) {
+            Collider c = water.GetComponent<Collider>();
+            if (c != null && c.enabled && c.bounds.Contains(transform.position)) {
+                under = true;
+            }
+        }
+        if (under != underWater) {
+            underWater = under;
+            if (underWater && Events.ChangeWaterUnder != null) {
+                Events.ChangeWaterUnder();
+            }
+            if (!underWater && Events.ChangeWaterNormal != null) {
+                Events.ChangeWaterNormal();
+            }
+        }
+    }
+
+    //a longer tongue reaches further: the gaze grows forward by the new size
+    private void NewTongueSize(float newSize) {
+        BoxCollider gaze = GetComponent<BoxCollider>();
+        if (gaze != null) {
+            gaze.center = ColliderStartPoint * newSize;
+            gaze.size = new Vector3(gaze.size.x, gaze.size.y, colliderStartSize * newSize);
+        }
     }
 
     //the gaze meets something: a fly, a bad fly or a marker
@@ -70,10 +106,18 @@ public class Frog : Unit {
         }
     }
 
+    //jumps toward newAim with the move behaviour of that type
     public void MakeMove(int type) {
+        foreach (FrogMoveBehaviour move in GetComponents<FrogMoveBehaviour>()) {
+            if (move.moveType == type) {
+                StartBehaviour(move, null, 0f);
+                return;
+            }
+        }
     }
 
     void OnDestroy() {
         Events.GetPlayer -= GetPlayer;
+        Events.NewTongueSize -= NewTongueSize;
     }
 }

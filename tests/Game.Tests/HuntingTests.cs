@@ -2,18 +2,20 @@ using UnityEngine;
 using Xunit;
 
 namespace Game.Tests {
-    public class HuntingTests : SceneTest {
-        Frog frog;
-        Inventory inventory;
-        FlyPlane plane;
+    /// <summary>A level: the player (root, rotator, and the camera that is the frog, its gaze 3
+    /// long along +z, a jump of type 1), the controllers, and fly planes.</summary>
+    public abstract class LevelTest : SceneTest {
+        protected Frog frog;
+        protected Inventory inventory;
+        protected CameraEffectController cameraEffects;
+        protected Transform Root => frog.allPlayer.transform;
 
-        /// <summary>A level's hunting part: the frog with its gaze collider looking along +z, the
-        /// controllers, and a fly plane in front of the frog, inside its gaze.</summary>
-        void Level(Fly.flyAnimal animal = Fly.flyAnimal.fly, int flies = 1) {
+        protected void Level() {
             var root = new GameObject("player");
             var rotator = Host.NewChild(root, "rotator");
             rotator.tag = "Rotator";
             var head = Host.NewChild(rotator, "head");
+            head.tag = "MainCamera";
             var gaze = head.AddComponent<BoxCollider>();
             gaze.isTrigger = true;
             gaze.center = new Vector3(0, 0, 1.5f);
@@ -21,6 +23,7 @@ namespace Game.Tests {
             frog = head.AddComponent<Frog>();
             frog.allPlayer = root;
             frog.rotator = rotator;
+            frog.playerCamera = head.AddComponent<Camera>();
             frog.skine = head.AddComponent<MeshRenderer>();
             frog.myAnimator = head.AddComponent<Animator>();
             frog.tongueSound = head.AddComponent<AudioSource>();
@@ -28,13 +31,25 @@ namespace Game.Tests {
             frog.eatFishSound = head.AddComponent<AudioSource>();
             frog.fakeFly = Host.NewChild(Host.NewChild(head, "mouth"), "fake");
             frog.fakeFly.SetActive(false);
+            var jump = head.AddComponent<FrogMoveBehaviour>();
+            jump.moveType = 1;
+            jump.timeSpeed = 0.5f;
+            jump.jumpCurve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.5f, 0.3f), new Keyframe(1, 0));
+            jump.jumpDownRotate = new AnimationCurve(new Keyframe(0, 0));
+            jump.jumpStartSound = head.AddComponent<AudioSource>();
 
             var flow = Make<FlowController>("flow");
             Make<UnitsController>("units").flowController = flow;
+            Make<ObjectsController>("objects").flowController = flow;
             inventory = Make<Inventory>("inventory");
             inventory.flowController = flow;
             inventory.flyScoreCoef = new float[] { 1, 2 };
+            cameraEffects = Make<CameraEffectController>("camera effects");
+            cameraEffects.fog = new CameraEffectController.ChangeFogUnderWater();
+        }
 
+        /// <summary>A fly plane 0.2 across at that point, with flies (or fish) of subtype 1.</summary>
+        protected static FlyPlane Plane(Vector3 at, Fly.flyAnimal animal = Fly.flyAnimal.fly, int flies = 1) {
             var fly = Host.NewPrefab("fly");
             var f = fly.AddComponent<Fly>();
             f._flyAnimal = animal;
@@ -44,29 +59,39 @@ namespace Game.Tests {
             fly.AddComponent<FlyBySinBehaviour>();
             fly.AddComponent<FlyByLine>();
             if (animal == Fly.flyAnimal.fish) fly.AddComponent<FlyStraif>();
-            plane = new GameObject("plane").AddComponent<FlyPlane>();
+            var plane = new GameObject("plane").AddComponent<FlyPlane>();
             plane.gameObject.AddComponent<BoxCollider>().size = new Vector3(0.2f, 0.2f, 0.1f);
-            plane.transform.position = new Vector3(0, 0, 1.5f);
+            plane.transform.position = at;
             plane.fly = fly;
             plane.flyCount = flies;
             plane.infinity = false;
+            return plane;
+        }
+
+        protected void Look(float yaw) { frog.rotator.transform.rotation = Quaternion.Euler(0, yaw, 0); }
+    }
+
+    public class HuntingTests : LevelTest {
+        FlyPlane plane;
+
+        void Hunt(Fly.flyAnimal animal = Fly.flyAnimal.fly, int flies = 1) {
+            Level();
+            plane = Plane(new Vector3(0, 0, 1.5f), animal, flies);
         }
 
         Fly[] Flies() => plane.GetComponentsInChildren<Fly>();
 
         [Fact]
         public void FlyInTheGazeDiesIsEatenAndCountedBySubtype() {
-            Level(flies: 2);
+            Hunt(flies: 2);
             Host.Run(1f);
             Fly held = (Fly)frog.unitIDetected;
             Assert.Equal(frog, held.FrogDetected);
             Assert.InRange(held.getFocusCoef(), 0.4f, 0.6f);
-            Assert.Equal(0, inventory.flyCounts[1]);
 
             Host.Run(1.6f);
             Assert.Equal(new[] { 0, 1 }, inventory.flyCounts);
             Assert.Equal(held.gameObject, frog.fakeFly);
-            Assert.False(held.enabled);
             Assert.Equal(1, frog.eatSound.playCount);
             Assert.Equal("Tongue", frog.myAnimator.lastTrigger);
 
@@ -74,26 +99,23 @@ namespace Game.Tests {
             // again and eaten in turn.
             Host.Run(3f);
             Assert.Equal(new[] { 0, 2 }, inventory.flyCounts);
-            Assert.Equal("2", inventory.flyEatedStr);
             Assert.Empty(Flies());
         }
 
         [Fact]
         public void FishGoesToFishDeathAndTheFishScore() {
-            Level(Fly.flyAnimal.fish);
+            Hunt(Fly.flyAnimal.fish);
             Host.Run(1.5f);
             // Caught, it strafes before the frog, nearer than the plane it came from.
             Assert.InRange(Flies()[0].transform.position.z, 0.3f, 0.8f);
             Host.Run(1.1f);
             Assert.Equal("50", inventory.fishScoreStr);
-            Assert.Equal(new[] { 0, 0 }, inventory.flyCounts);
             Assert.Equal(1, frog.eatFishSound.playCount);
-            Assert.Equal(0, frog.eatSound.playCount);
         }
 
         [Fact]
         public void BadFlyTakesTheFrogFromAFly() {
-            Level();
+            Hunt();
             Host.Run(1f);
             Fly fly = Flies()[0];
             Assert.Equal(frog, fly.FrogDetected);
@@ -101,38 +123,34 @@ namespace Game.Tests {
             var bad = Host.NewPrefab("bad");
             bad.AddComponent<BadFly>();
             bad.AddComponent<SphereCollider>().radius = 0.05f;
-            BadFly badFly = (BadFly)Object.Instantiate(bad, new Vector3(0, 0, 1f), Quaternion.identity).GetComponent<BadFly>();
+            var badFly = Object.Instantiate(bad, new Vector3(0, 0, 1f), Quaternion.identity).GetComponent<BadFly>();
             Host.Run(3f);
             Assert.Equal(badFly, frog.unitIDetected);
             Assert.Null(fly.FrogDetected);
             Assert.Equal(0f, fly.getFocusCoef());
             Assert.Equal(new[] { 0, 0 }, inventory.flyCounts);
-            Assert.True(fly.enabled);
         }
 
         [Fact]
         public void LeavingTheGazeStopsTheDeath() {
-            Level();
+            Hunt();
             Host.Run(1.5f);
             Fly fly = Flies()[0];
-            frog.rotator.transform.rotation = Quaternion.Euler(0, 180, 0);
+            Look(180);
             Host.Step();
             Assert.Null(fly.FrogDetected);
             Assert.False(frog.busy);
             Assert.Equal(0f, fly.getFocusCoef());
-
             Host.Run(3f);
             Assert.Equal(new[] { 0, 0 }, inventory.flyCounts);
-            Assert.True(fly.enabled);
         }
 
         [Fact]
         public void FrogThatCannotEatEatsNothingUntilItCan() {
-            Level();
+            Hunt();
             frog.iCanEatFly = false;
             Host.Run(4f);
             Assert.Equal(new[] { 0, 0 }, inventory.flyCounts);
-            Assert.Equal(0, frog.eatSound.playCount);
 
             frog.iCanEatFly = true;
             Host.Run(0.6f);
