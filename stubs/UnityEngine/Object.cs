@@ -25,7 +25,7 @@ namespace UnityEngine {
         public static implicit operator bool(Object o) => !IsNull(o);
         public override bool Equals(object o) => o is Object u ? this == u : o == null && destroyed;
         public override int GetHashCode() => base.GetHashCode();
-        public override string ToString() => objectName + " (" + GetType().Name + ")";
+        public override string ToString() => name + " (" + GetType().Name + ")";
         public int GetInstanceID() => base.GetHashCode();
 
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
