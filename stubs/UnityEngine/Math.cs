@@ -134,7 +134,7 @@ namespace UnityEngine {
             float n = Dot(q, q);
             return n < 1e-12f ? identity : new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
         }
-        static Quaternion Normalized(Quaternion q) {
+        internal static Quaternion Normalized(Quaternion q) {
             float n = Mathf.Sqrt(Dot(q, q));
             return n < 1e-12f ? identity : new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n);
         }

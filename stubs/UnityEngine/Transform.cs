@@ -49,7 +49,8 @@ namespace UnityEngine {
         }
         public Quaternion rotation {
             get => parentTransform == null ? localRotation : parentTransform.rotation * localRotation;
-            set => localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value;
+            // As in Unity, the rotation set is normalized: a zero quaternion (new Quaternion()) is identity.
+            set => localRotation = parentTransform == null ? Quaternion.Normalized(value) : Quaternion.Inverse(parentTransform.rotation) * Quaternion.Normalized(value);
         }
         public Vector3 lossyScale => parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale);
         public Vector3 eulerAngles {
