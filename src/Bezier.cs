@@ -14,7 +14,6 @@ public class Bezier : MonoBehaviour {
 	public System.Action endBezier;
 
 	//Точки гибкого движения
-	[System.NonSerialized]
 	public List<BezierPoint> bezierPoints;
 
 	//Повторяет ли цикл
