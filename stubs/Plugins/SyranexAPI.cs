@@ -1,7 +1,8 @@
 // Stand-in for the Syranex services' API (licence, trial, premium code, device sign-in): a licence
 // server that always refuses. Nothing is purchased (unless a test sets it through
 // SyranexAPIBilling.SetPurchasedForTest), there is no trial and no premium code, the device is not
-// confirmed, sign-in fails and the availability check blocks the application.
+// confirmed, sign-in fails and the availability check blocks the application. Initializing still
+// finishes once those (refused) answers are in.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -30,9 +31,9 @@ namespace Assets.SyranexAPI.Scripts {
             }
         }
 
-        /// <summary>Raised when the API has a licence answer; with a refusing server it never is.</summary>
+        /// <summary>Raised when the API has its licence answers (refusals here), two frames after it starts.</summary>
         public static event EventHandler InitializedEvent;
-        /// <summary>Raised as initialization advances; with a refusing server it never completes.</summary>
+        /// <summary>Raised as initialization advances: 0.5 a frame after the API starts, 1 a frame later.</summary>
         public static event EventHandler<InitializationProgressEventArgs> InitializationProgressEvent;
         /// <summary>Raised when the server refuses the application.</summary>
         public event EventHandler<AppBlockEventArgs> BlockApplication;
@@ -65,6 +66,15 @@ namespace Assets.SyranexAPI.Scripts {
             if (instance == null) {
                 instance = this;
             }
+        }
+
+        /// <summary>Initializes: the server's (refused) licence answers come in, then InitializedEvent.</summary>
+        IEnumerator Start() {
+            yield return null;
+            InitializationProgressEvent?.Invoke(this, new InitializationProgressEventArgs(0.5f));
+            yield return null;
+            InitializationProgressEvent?.Invoke(this, new InitializationProgressEventArgs(1f));
+            InitializedEvent?.Invoke(this, EventArgs.Empty);
         }
 
         public bool IsPurchased {
