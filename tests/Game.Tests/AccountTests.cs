@@ -23,31 +23,28 @@ namespace Game.Tests {
                     f.SetValue(panel, new GameObject(f.Name).AddComponent(f.FieldType));
         }
 
-        bool[] Shown(params GameObject[] gos) => gos.Select(g => g.activeSelf).ToArray();
+        // The panel's parts for an unpaid copy (the first six) and for a licensed one, 1 where shown.
+        string State() => string.Concat(new[] { panel.BuyButton, panel.RestoreButtonLink, panel.RegisterButton, panel.LoginButtonLink,
+            panel.TrialEndText, panel.TrialInfo, panel.BackButton, panel.PurchaseInfo, panel.StatusText, panel.SettingsPanel,
+            panel.LoginButton, panel.UserInfo }.Select(g => g.activeSelf ? 1 : 0));
 
         [Fact]
         public void PanelShowsTheUnpaidStateAndBuyAndRestoreAnswerUnpaid() {
             Host.Step();
             panel.StartPanel();
-            var p = panel;
-            var unpaid = new[] { p.BuyButton, p.RestoreButtonLink, p.RegisterButton, p.LoginButtonLink, p.TrialEndText, p.TrialInfo };
-            var licensed = new[] { p.BackButton, p.PurchaseInfo, p.StatusText, p.SettingsPanel, p.LoginButton, p.UserInfo };
-            Assert.All(Shown(unpaid), Assert.True);
-            Assert.All(Shown(licensed), Assert.False);
+            Assert.Equal("111111000000", State());
             Assert.Equal(1, PlayerPrefs.GetInt("SyranexStoreOffered"));
-            p.OnBuyButtonClick();
-            p.OnBillingBuy();
-            p.OnRestoreButtonClick();
-            p.OnBillingRestore();
+            panel.OnBuyButtonClick();
+            panel.OnBillingBuy();
+            panel.OnRestoreButtonClick();
+            panel.OnBillingRestore();
             Assert.Equal(new[] { "FullGamePurchase", "Restore" }, SyranexAPIBilling.Instance.Requests.TakeLast(2));
-            Assert.All(Shown(unpaid), Assert.True);
-            Assert.All(Shown(licensed), Assert.False);
+            Assert.Equal("111111000000", State());
             try {
                 SyranexAPIBilling.Instance.SetPurchasedForTest(true);
-                p.UpdatePanel();
-                Assert.Equal(new[] { false, false, false, false, false, false }, Shown(unpaid));
-                Assert.Equal(new[] { true, true, true, true, true, false }, Shown(licensed));
-                Assert.Equal("Full access", p.StatusText.GetComponent<Text>().text);
+                panel.UpdatePanel();
+                Assert.Equal("000000111110", State());
+                Assert.Equal("Full access", panel.StatusText.GetComponent<Text>().text);
             } finally {
                 SyranexAPIBilling.Instance.SetPurchasedForTest(false);
             }

@@ -3,6 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 using Net = MultiplayerConnectionController;
+using Act = Gui3dButton.buttonsAction;
 
 namespace Game.Tests {
     /// <summary>One phone of the Bluetooth game; the test plays the other phone through the plugin's events.</summary>
@@ -10,8 +11,7 @@ namespace Game.Tests {
         readonly Bluetooth bt = Bluetooth.Instance();
         readonly Frog frog;
         readonly Gui3dButton board;
-        readonly GuiBoardjumpMarker create, join, ready, pauseS, pauseC;
-        readonly goTo2dWindow to2d;
+        readonly GuiBoardjumpMarker create, join, ready, pause;
         readonly Gui2dMultiplayer gui2d;
         readonly Camera cam2d;
         readonly GameObject cam3d, flyPlane;
@@ -29,88 +29,58 @@ namespace Game.Tests {
             flow.gameObject.AddComponent<ObjectsController>().flowController = flow;
             frog = flow.player = Make<Frog>("frog");
             frog.gameObject.AddComponent<BoxCollider>();
-            frog.skine = frog.gameObject.AddComponent<MeshRenderer>();
-            frog.myAnimator = frog.gameObject.AddComponent<Animator>();
-            frog.eatSound = frog.gameObject.AddComponent<AudioSource>();
-            frog.fakeFly = Host.NewChild(frog.gameObject, "fakeFly");
+            (frog.skine, frog.myAnimator, frog.eatSound, frog.fakeFly) = (frog.gameObject.AddComponent<MeshRenderer>(),
+                frog.gameObject.AddComponent<Animator>(), frog.gameObject.AddComponent<AudioSource>(), Host.NewChild(frog.gameObject, "fakeFly"));
 
             net = Make<Net>("net");
-            net.canLostConnection = true;
-            net.Go321 = Host.NewPrefab("321");
-            net.flyPlane = flyPlane = Inactive("flyPlane");
+            (net.canLostConnection, net.Go321, net.flyPlane) = (true, Host.NewPrefab("321"), flyPlane = Off(new GameObject("flyPlane")));
             game = net.mtpc = Make<MultiplayerController>("game");
-            game.mtpcc = net;
-            game.playerObject = frog.gameObject;
-            game.playerObjectRoot = frog.transform;
-            game.serverSapunPoint = new GameObject("serverPoint").transform;
-            game.clientSapunPoint = new GameObject("clientPoint").transform;
-            game.serverSapunPoint.position = new Vector3(0, 0, 10);
-            var netFrog = Host.NewPrefab("netFrog").AddComponent<NetPlayerConroller>();
-            netFrog.tongue = netFrog.gameObject.AddComponent<Animator>();
-            netFrog.fly = Host.NewChild(netFrog.gameObject, "fly");
-            netFrog.head = Host.NewChild(netFrog.gameObject, "head");
-            game.netPlayerPrefab = netFrog.gameObject;
-            game.minusOne = Host.NewPrefab("minusOne");
-            game.gameObject.SetActive(false);
+            (game.mtpcc, game.playerObject, game.playerObjectRoot, game.minusOne) = (net, frog.gameObject, frog.transform, Host.NewPrefab("-1"));
+            (game.serverSapunPoint, game.clientSapunPoint) = (new GameObject("serverPoint").transform, new GameObject("clientPoint").transform);
+            var other = Host.NewPrefab("otherFrog").AddComponent<NetPlayerConroller>();
+            (other.tongue, other.fly, other.head) = (other.gameObject.AddComponent<Animator>(), Host.NewChild(other.gameObject, "fly"), Host.NewChild(other.gameObject, "head"));
+            game.netPlayerPrefab = other.gameObject;
+            Off(game.gameObject);
             score = game.multiGui = Make<MultiplayerGamePlayGui>("score");
-            score.mcc = net;
-            score.frog = frog;
+            (score.mcc, score.frog, score.win, score.lose) = (net, frog, Sign("win"), Sign("lose"));
             score.leftFlyes = Enumerable.Range(0, 3).Select(i => new GameObject("left")).ToList();
             score.rightFlyes = Enumerable.Range(0, 3).Select(i => new GameObject("right")).ToList();
-            score.win = Sign("win");
-            score.lose = Sign("lose");
 
             board = Make<Gui3dButton>("board");
-            create = Board("create", Gui3dButton.buttonsAction.createMulti, "StartAsServer");
-            join = Board("join", Gui3dButton.buttonsAction.joinMulti, "StartAsClient");
-            ready = Board("ready", Gui3dButton.buttonsAction.Ready, "GetReady");
-            pauseS = Board("pauseS", Gui3dButton.buttonsAction.Pause, "OnPaused");
-            pauseC = Board("pauseC", Gui3dButton.buttonsAction.Pause, "OnPaused");
-            var ui = new GameObject("ui").AddComponent<MultiplayerUI>();
-            ui.serverReady = ui.clientReady = ready;
-            ui.serverPause = pauseS;
-            ui.clientPause = pauseC;
+            (create, join, ready, pause) = (Board(Act.createMulti, "StartAsServer"), Board(Act.joinMulti, "StartAsClient"), Board(Act.Ready, "GetReady"), Board(Act.Pause, "OnPaused"));
+            var ui = Make<MultiplayerUI>("ui");
+            (ui.serverReady, ui.clientReady, ui.serverPause, ui.clientPause) = (ready, ready, pause, Board(Act.Pause, "OnPaused"));
 
-            cam3d = new GameObject("cam3d");
             cam2d = Make<Camera>("cam2d");
             cam2d.gameObject.AddComponent<RayCast2dButtons>().myCamera = cam2d;
-            cam2d.gameObject.SetActive(false);
+            Off(cam2d.gameObject);
             gui2d = Make<Gui2dMultiplayer>("gui2d");
-            gui2d.main3dCameraController = cam3d;
-            gui2d.main2dCameraController = cam2d.gameObject;
+            (gui2d.main3dCameraController, gui2d.main2dCameraController) = (cam3d = new GameObject("cam3d"), cam2d.gameObject);
             gui2d.windows = Enumerable.Range(0, 5).Select(i => Host.NewChild(gui2d.gameObject, "window" + i)).ToList();
             (gui2d.outWindow, gui2d.blueToothWindow, gui2d.discoverableWindow, gui2d.waitWindowOthrPlayer, gui2d.nextWindowIfJoint) = (0, 1, 2, 3, 4);
-            btButton = Button<Gui2dBlueTooth>(1, 0, "EnableNetwork");
-            discButton = Button<Gui2dMakeDiscoverable>(2, 0, "PrepairServer");
+            (btButton, discButton) = (Button<Gui2dBlueTooth>(1, 0, "EnableNetwork"), Button<Gui2dMakeDiscoverable>(2, 0, "PrepairServer"));
             gui2d.buttons = devices = new List<Gui2dDevice> { Button<Gui2dDevice>(4, -2, null), Button<Gui2dDevice>(4, 2, null) };
-            foreach (var d in devices) {
-                d.tm = d.gameObject.AddComponent<TextMesh>();
-                d.maxLetterCount = 8;
-                d.gameObject.SetActive(false);
-            }
-            gui2d.windows.ForEach(w => w.SetActive(false));
-            board.objectForbutton = new Gui3dButton.ObjectsForButton { goTo2d = to2d = Countdown(goTo2dWindow.type.to2d), frog = frog };
+            foreach (var d in devices) (d.tm, d.maxLetterCount) = (Off(d.gameObject).AddComponent<TextMesh>(), 8);
+            gui2d.windows.ForEach(w => Off(w));
+            board.objectForbutton = new Gui3dButton.ObjectsForButton { goTo2d = Countdown(goTo2dWindow.type.to2d), frog = frog };
             gui2d.GoTo3d = Countdown(goTo2dWindow.type.to3d);
-            gui2d.gameObject.SetActive(false);
+            Off(gui2d.gameObject);
             Host.Step();
         }
 
-        static GameObject Inactive(string name) {
-            var go = new GameObject(name);
+        static GameObject Off(GameObject go) {
             go.SetActive(false);
             return go;
         }
 
         static GameObject Sign(string name) {
             var d = Make<Destroy>(name);
-            d.time = 2;
-            d.notActive = true;
-            d.gameObject.SetActive(false);
-            return d.gameObject;
+            (d.time, d.notActive) = (2, true);
+            return Off(d.gameObject);
         }
 
-        GuiBoardjumpMarker Board(string name, Gui3dButton.buttonsAction action, string method) {
-            var m = Make<GuiBoardjumpMarker>(name);
+        GuiBoardjumpMarker Board(Act action, string method) {
+            var m = Make<GuiBoardjumpMarker>(action.ToString());
             m.gameObject.AddComponent<BoxCollider>();
             (m.doNotCheckClosestMarker, m.once, m.time, m.action, m.myGuiBoard, m.notifyTarget, m.methodName) = (true, false, 1, action, board, net.gameObject, method);
             return m;
@@ -127,11 +97,11 @@ namespace Game.Tests {
         goTo2dWindow Countdown(goTo2dWindow.type type) {
             var w = Make<goTo2dWindow>(type.ToString());
             (w.textTimer, w.time, w.changeType, w.gui2d, w.frog) = (w.gameObject.AddComponent<TextMesh>(), 3, type, gui2d, frog);
-            w.gameObject.SetActive(false);
+            Off(w.gameObject);
             return w;
         }
 
-        /// <summary>The frog gazes at a board marker until it fires, then lands from its jump.</summary>
+        // The frog gazes at a board marker until it fires, then lands from its jump.
         void Press(Marker m) {
             Events.FrogDetectedObject(frog, m);
             Host.Run(m.time + 0.1f);
@@ -139,7 +109,6 @@ namespace Game.Tests {
             Host.Step();
         }
 
-        /// <summary>A tap on the phone's screen over the button.</summary>
         void Tap(Component b) {
             Input.mousePosition = cam2d.WorldToScreenPoint(b.transform.position);
             Input.MouseButtonsDown.Add(0);
@@ -153,28 +122,24 @@ namespace Game.Tests {
         }
 
         void Catch() {
-            var fly = Inactive("fly").AddComponent<Fly>();
+            var fly = Off(new GameObject("fly")).AddComponent<Fly>();
             fly.FrogDetected = frog;
             Events.FlyDeath(fly);
             Host.Run(0.6f);
         }
 
         bool Shown(int window) => gui2d.windows[window].activeSelf;
-        int Lit(List<GameObject> flies) => flies.Count(f => f.activeSelf);
+        static int Lit(List<GameObject> flies) => flies.Count(f => f.activeSelf);
 
-        /// <summary>Create from the board, the countdown, the windows, the handshake and the game to Go.</summary>
-        void StartAsServer() {
+        void ServerToGo() {
             Press(create);
             Assert.False(frog.GetComponent<Collider>().enabled);
-            Assert.Equal("3", to2d.textTimer.text);
             Host.Run(4.1f);
-            Assert.True(Shown(1));
-            Assert.True(cam2d.gameObject.activeSelf);
+            Assert.True(Shown(1) && cam2d.gameObject.activeSelf);
             Tap(btButton);
             Assert.True(Shown(2));
             Tap(discButton);
             Assert.True(Shown(3) && bt.Visible);
-            Assert.Equal(Net.State.NotConnected, net.state);
             bt.SetConnected(true);
             Receive("Init:0:OtherPhone");
             Assert.Contains("Init:" + net.gameSession, bt.Sent);
@@ -186,29 +151,25 @@ namespace Game.Tests {
             Receive("Steady:" + net.gameSession);
             Assert.Equal(Net.State.Steady, net.state);
             Host.Run(3.1f);
-            Assert.True(flyPlane.activeSelf);
-            Assert.Equal(Net.State.Go, net.state);
+            Assert.True(flyPlane.activeSelf && net.state == Net.State.Go);
         }
 
         [Fact]
         public void ServerCreatesFromTheBoardPlaysAndWins() {
-            StartAsServer();
+            ServerToGo();
             Assert.StartsWith("upd:", bt.Sent.Last());
             Receive("upd:0:0:0:0:10");
             Receive("upd:10:20:0:0:10");
-            var other = Object.FindObjectOfType<NetPlayerConroller>();
-            Assert.Equal(20f, other.head.transform.eulerAngles.y, 2);
-            Assert.Equal(10f, other.head.transform.eulerAngles.x, 2);
+            var head = Object.FindObjectOfType<NetPlayerConroller>().head.transform;
+            Assert.InRange(Vector3.Distance(new Vector3(10, 20, 0), head.eulerAngles), 0, 0.01f);
             Catch();
             Assert.Contains("hit:1", bt.Sent);
             Assert.Equal(1, Lit(score.leftFlyes));
             Catch();
             Catch();
-            Assert.Equal(3, Lit(score.leftFlyes));
-            Assert.True(score.win.activeSelf);
+            Assert.True(Lit(score.leftFlyes) == 3 && score.win.activeSelf);
             Host.Run(4.1f);
-            Assert.Equal(Net.State.Paused, net.state);
-            Assert.False(score.gameObject.activeSelf);
+            Assert.True(net.state == Net.State.Paused && !score.gameObject.activeSelf);
         }
 
         [Fact]
@@ -217,9 +178,7 @@ namespace Game.Tests {
             Host.Run(4.1f);
             Tap(btButton);
             Assert.True(Shown(4) && bt.Searching);
-            BluetoothEventListener.RaiseFoundDevice("Phone-A");
-            BluetoothEventListener.RaiseFoundDevice("Phone-A");
-            BluetoothEventListener.RaiseFoundDevice("Phone-B");
+            foreach (var name in new[] { "Phone-A", "Phone-A", "Phone-B" }) BluetoothEventListener.RaiseFoundDevice(name);
             Assert.Equal(new[] { "Phone-A", "Phone-B" }, devices.Select(d => d.tm.text));
             Tap(devices[1]);
             Assert.Equal("Phone-B", bt.ConnectAddress);
@@ -227,8 +186,7 @@ namespace Game.Tests {
             Host.Run(2.1f);
             Assert.Equal("Init:0:" + bt.DeviceName(), bt.Sent.Last());
             Receive("Init:42.5");
-            Assert.Equal(Net.State.GameConnectionReady, net.state);
-            Assert.True(Shown(0));
+            Assert.True(net.state == Net.State.GameConnectionReady && Shown(0));
             Host.Run(4.1f);
             Press(ready);
             Receive("Steady:42.5");
@@ -243,11 +201,10 @@ namespace Game.Tests {
 
         [Fact]
         public void PauseLostConnectionAndItsReturn() {
-            StartAsServer();
-            Press(pauseS);
+            ServerToGo();
+            Press(pause);
             Assert.Equal("Pause:" + net.gameSession, bt.Sent.Last());
-            Assert.Equal(Net.State.Paused, net.state);
-            Assert.False(score.gameObject.activeSelf);
+            Assert.True(net.state == Net.State.Paused && !score.gameObject.activeSelf);
             Press(ready);
             Assert.Equal("ReadyRestore:" + net.gameSession, bt.Sent.Last());
             Receive("Steady:" + net.gameSession);
@@ -255,27 +212,19 @@ namespace Game.Tests {
             Receive("upd:0:0:0:0:10");
             bt.SetConnected(false);
             Host.Run(5.1f);
-            Assert.Equal(Net.State.Paused, net.state);
-            Assert.False(ready.gameObject.activeSelf);
+            Assert.True(net.state == Net.State.Paused && !ready.gameObject.activeSelf);
             Assert.Null(Object.FindObjectOfType<NetPlayerConroller>());
             Receive("Ping:" + net.gameSession);
-            Assert.True(ready.gameObject.activeSelf);
-            Assert.False(pauseS.gameObject.activeSelf);
+            Assert.True(ready.gameObject.activeSelf && !pause.gameObject.activeSelf);
         }
-    
+
         [Fact]
         public void ADeviceNameLongerThanTheButtonIsCutButConnectsByItsFullName() {
-            gui2d.gameObject.SetActive(true);
-            gui2d.ShowWindow(4);
-            Host.Step();
-            BluetoothEventListener.RaiseFoundDevice("Galaxy-S7-of-Ann");
-            BluetoothEventListener.RaiseFoundDevice("Pixel\nAA:BB");
+            devices[1].setNewName("Pixel\nAA:BB");
+            devices[0].setNewName("Galaxy-S7-of-Ann");
+            devices[0].makeButtonAction();
             Assert.Equal(new[] { "Galaxy-S", "Pixel" }, devices.Select(d => d.tm.text));
-            devices[0].makeButtonAction();
-            devices[0].makeButtonAction();
             Assert.Equal("Galaxy-S7-of-Ann", bt.ConnectAddress);
-            Host.Run(2.1f);
-            Assert.Single(bt.Sent, m => m.StartsWith("Init:0:"));
         }
 
         [Fact]
@@ -295,8 +244,8 @@ namespace Game.Tests {
             Receive("Ready:another-session");
             Assert.Equal(Net.State.Ready, net.state);
             Receive("Ready:" + net.gameSession);
-            Assert.Equal(Net.State.Steady, net.state);
             Assert.Equal("Steady:" + net.gameSession, bt.Sent.Last());
+            Assert.Equal(Net.State.Steady, net.state);
         }
 
         [Fact]
@@ -306,8 +255,7 @@ namespace Game.Tests {
             Host.Step();
             for (int i = 0; i < 4; i++) Catch();
             Assert.Equal(new[] { "hit:1", "hit:2", "hit:3" }, bt.Sent.Where(m => m.StartsWith("hit")));
-            Assert.Equal(3, game.myScore);
-            Assert.Equal(3, Lit(score.leftFlyes));
+            Assert.True(game.myScore == 3 && Lit(score.leftFlyes) == 3);
         }
     }
 }

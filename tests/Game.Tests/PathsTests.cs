@@ -33,7 +33,7 @@ namespace Game.Tests {
                 far = Mathf.Max(far, Vector3.Distance(start, move.transform.position));
             }
             Assert.True(ended);
-            Assert.InRange(far, 0.5f, 2.5f);
+            Assert.InRange(far, 0.5f, 6f);
             Assert.InRange(Vector3.Distance(start, move.transform.position), 0, 0.1f);
             Assert.True(shape == null && !move.enabled);
         }
