@@ -13,10 +13,10 @@ public class NetPlayerConroller : MonoBehaviour
     public GameObject head;
     public float AditionalFrogHeadRotation;
     bool onePosition = false;
-	void Start () 
+	void Awake () 
     {
-        // Targets start at the spawn pose, so the Lerp in Update holds still until the first
-        // update arrives.
+        // Targets start at the spawn pose (Awake runs inside Instantiate, before the first update
+        // is applied), so the Lerp in Update holds still until the first update arrives.
         pos = transform.position;
 
         rot = transform.eulerAngles;
