@@ -15,7 +15,7 @@ namespace Game.Tests {
         readonly Gui2dMultiplayer gui2d;
         readonly Camera cam2d;
         readonly GameObject cam3d, flyPlane;
-        readonly Gui2dbutton btButton, discButton;
+        readonly Gui2dbutton btButton, discButton, cancel;
         readonly List<Gui2dDevice> devices;
         readonly Net net;
         readonly MultiplayerController game;
@@ -58,7 +58,8 @@ namespace Game.Tests {
             (gui2d.main3dCameraController, gui2d.main2dCameraController) = (cam3d = new GameObject("cam3d"), cam2d.gameObject);
             gui2d.windows = Enumerable.Range(0, 5).Select(i => Host.NewChild(gui2d.gameObject, "window" + i)).ToList();
             (gui2d.outWindow, gui2d.blueToothWindow, gui2d.discoverableWindow, gui2d.waitWindowOthrPlayer, gui2d.nextWindowIfJoint) = (0, 1, 2, 3, 4);
-            (btButton, discButton) = (Button<Gui2dBlueTooth>(1, 0, "EnableNetwork"), Button<Gui2dMakeDiscoverable>(2, 0, "PrepairServer"));
+            (btButton, discButton, cancel) = (Button<Gui2dBlueTooth>(1, 0, "EnableNetwork"), Button<Gui2dMakeDiscoverable>(2, 0, "PrepairServer"), Button<Gui2dCancel>(1, 2, null));
+            gui2d.jumpBackMarker = Board(Act.BackToHomeMulti, "LeftGame");
             gui2d.buttons = devices = new List<Gui2dDevice> { Button<Gui2dDevice>(4, -2, null), Button<Gui2dDevice>(4, 2, null) };
             foreach (var d in devices) (d.tm, d.maxLetterCount) = (Off(d.gameObject).AddComponent<TextMesh>(), 8);
             gui2d.windows.ForEach(w => Off(w));
@@ -79,9 +80,12 @@ namespace Game.Tests {
             return Off(d.gameObject);
         }
 
+        int boards;
+
         GuiBoardjumpMarker Board(Act action, string method) {
             var m = Make<GuiBoardjumpMarker>(action.ToString());
             m.gameObject.AddComponent<BoxCollider>();
+            m.transform.position = new Vector3(10 * ++boards, 0, 20);
             (m.doNotCheckClosestMarker, m.once, m.time, m.action, m.myGuiBoard, m.notifyTarget, m.methodName) = (true, false, 1, action, board, net.gameObject, method);
             return m;
         }
@@ -158,10 +162,10 @@ namespace Game.Tests {
         public void ServerCreatesFromTheBoardPlaysAndWins() {
             ServerToGo();
             Assert.StartsWith("upd:", bt.Sent.Last());
-            Receive("upd:0:0:0:0:10");
-            Receive("upd:10:20:0:0:10");
-            var head = Object.FindObjectOfType<NetPlayerConroller>().head.transform;
-            Assert.InRange(Vector3.Distance(new Vector3(10, 20, 0), head.eulerAngles), 0, 0.01f);
+            Receive("upd:10:20:1:2:3");
+            var other = Object.FindObjectOfType<NetPlayerConroller>();
+            Assert.Equal(new Vector3(1, 2, 3), other.transform.position);
+            Assert.InRange(Vector3.Distance(new Vector3(10, 20, 0), other.head.transform.eulerAngles), 0, 0.01f);
             Catch();
             Assert.Contains("hit:1", bt.Sent);
             Assert.Equal(1, Lit(score.leftFlyes));
@@ -202,6 +206,11 @@ namespace Game.Tests {
         [Fact]
         public void PauseLostConnectionAndItsReturn() {
             ServerToGo();
+            Receive("Pause:" + net.gameSession);
+            Assert.True(net.state == Net.State.Paused && pause.gameObject.activeSelf && frog.newAim == pause.transform.position);
+            Press(ready);
+            Receive("Steady:" + net.gameSession);
+            Host.Run(3.1f);
             Press(pause);
             Assert.Equal("Pause:" + net.gameSession, bt.Sent.Last());
             Assert.True(net.state == Net.State.Paused && !score.gameObject.activeSelf);
@@ -216,6 +225,16 @@ namespace Game.Tests {
             Assert.Null(Object.FindObjectOfType<NetPlayerConroller>());
             Receive("Ping:" + net.gameSession);
             Assert.True(ready.gameObject.activeSelf && !pause.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void CancelLeavesThe2dWindowsAndJumpsBack() {
+            Press(create);
+            Host.Run(4.1f);
+            Tap(cancel);
+            Assert.True(Shown(0) && frog.newAim == gui2d.jumpBackMarker.transform.position);
+            Host.Run(4.1f);
+            Assert.True(cam3d.activeSelf && !gui2d.gameObject.activeSelf);
         }
 
         [Fact]
