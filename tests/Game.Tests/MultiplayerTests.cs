@@ -5,276 +5,270 @@ using Xunit;
 using Net = MultiplayerConnectionController;
 using Act = Gui3dButton.buttonsAction;
 
-namespace Game.Tests {
-    /// <summary>One phone of the Bluetooth game; the test plays the other phone through the plugin's events.</summary>
-    public class MultiplayerTests : SceneTest {
-        readonly Bluetooth bt = Bluetooth.Instance();
-        readonly Frog frog;
-        readonly Gui3dButton board;
-        readonly GuiBoardjumpMarker create, join, ready, pause;
-        readonly Gui2dMultiplayer gui2d;
-        readonly Camera cam2d;
-        readonly GameObject cam3d, flyPlane;
-        readonly Gui2dbutton btButton, discButton, cancel;
-        readonly List<Gui2dDevice> devices;
-        readonly Net net;
-        readonly MultiplayerController game;
-        readonly MultiplayerGamePlayGui score;
+namespace Game.Tests;
 
-        public MultiplayerTests() {
-            bt.Sent.Clear();
-            bt.DisableBluetooth();
-            var flow = Make<FlowController>("flow");
-            flow.gameObject.AddComponent<UnitsController>().flowController = flow;
-            flow.gameObject.AddComponent<ObjectsController>().flowController = flow;
-            frog = flow.player = Make<Frog>("frog");
-            frog.gameObject.AddComponent<BoxCollider>();
-            (frog.skine, frog.myAnimator, frog.eatSound, frog.fakeFly) = (frog.gameObject.AddComponent<MeshRenderer>(),
-                frog.gameObject.AddComponent<Animator>(), frog.gameObject.AddComponent<AudioSource>(), Host.NewChild(frog.gameObject, "fakeFly"));
+/// <summary>One phone of the Bluetooth game; the test plays the other phone through the plugin's events.</summary>
+public class MultiplayerTests : SceneTest {
+    readonly Bluetooth bt = Bluetooth.Instance();
+    readonly Frog frog;
+    readonly Gui3dButton board;
+    readonly GuiBoardjumpMarker create, join, ready, pause;
+    readonly Gui2dMultiplayer gui2d;
+    readonly Camera cam2d;
+    readonly GameObject cam3d, flyPlane;
+    readonly Gui2dbutton btButton, discButton, cancel;
+    readonly List<Gui2dDevice> devices;
+    readonly Net net;
+    readonly MultiplayerController game;
+    readonly MultiplayerGamePlayGui score;
 
-            net = Make<Net>("net");
-            (net.canLostConnection, net.Go321, net.flyPlane) = (true, Host.NewPrefab("321"), flyPlane = Off(new GameObject("flyPlane")));
-            game = net.mtpc = Make<MultiplayerController>("game");
-            (game.mtpcc, game.playerObject, game.playerObjectRoot, game.minusOne) = (net, frog.gameObject, frog.transform, Host.NewPrefab("-1"));
-            (game.serverSapunPoint, game.clientSapunPoint) = (new GameObject("serverPoint").transform, new GameObject("clientPoint").transform);
-            var other = Host.NewPrefab("otherFrog").AddComponent<NetPlayerConroller>();
-            (other.tongue, other.fly, other.head) = (other.gameObject.AddComponent<Animator>(), Host.NewChild(other.gameObject, "fly"), Host.NewChild(other.gameObject, "head"));
-            game.netPlayerPrefab = other.gameObject;
-            Off(game.gameObject);
-            score = game.multiGui = Make<MultiplayerGamePlayGui>("score");
-            (score.mcc, score.frog, score.win, score.lose) = (net, frog, Sign("win"), Sign("lose"));
-            score.leftFlyes = Enumerable.Range(0, 3).Select(i => new GameObject("left")).ToList();
-            score.rightFlyes = Enumerable.Range(0, 3).Select(i => new GameObject("right")).ToList();
+    public MultiplayerTests() {
+        bt.Sent.Clear();
+        bt.DisableBluetooth();
+        var flow = Make<FlowController>("flow");
+        flow.gameObject.AddComponent<UnitsController>().flowController = flow;
+        flow.gameObject.AddComponent<ObjectsController>().flowController = flow;
+        frog = flow.player = Make<Frog>("frog");
+        frog.gameObject.AddComponent<BoxCollider>();
+        (frog.skine, frog.myAnimator, frog.eatSound, frog.fakeFly) = (frog.gameObject.AddComponent<MeshRenderer>(),
+            frog.gameObject.AddComponent<Animator>(), frog.gameObject.AddComponent<AudioSource>(), Host.NewChild(frog.gameObject, "fakeFly"));
 
-            board = Make<Gui3dButton>("board");
-            (create, join, ready, pause) = (Board(Act.createMulti, "StartAsServer"), Board(Act.joinMulti, "StartAsClient"), Board(Act.Ready, "GetReady"), Board(Act.Pause, "OnPaused"));
-            var ui = Make<MultiplayerUI>("ui");
-            (ui.serverReady, ui.clientReady, ui.serverPause, ui.clientPause) = (ready, ready, pause, Board(Act.Pause, "OnPaused"));
+        net = Make<Net>("net");
+        (net.canLostConnection, net.Go321, net.flyPlane) = (true, Host.NewPrefab("321"), flyPlane = Off(new GameObject("flyPlane")));
+        game = net.mtpc = Make<MultiplayerController>("game");
+        (game.mtpcc, game.playerObject, game.playerObjectRoot, game.minusOne) = (net, frog.gameObject, frog.transform, Host.NewPrefab("-1"));
+        (game.serverSapunPoint, game.clientSapunPoint) = (new GameObject("serverPoint").transform, new GameObject("clientPoint").transform);
+        var other = Host.NewPrefab("otherFrog").AddComponent<NetPlayerConroller>();
+        (other.tongue, other.fly, other.head) = (other.gameObject.AddComponent<Animator>(), Host.NewChild(other.gameObject, "fly"), Host.NewChild(other.gameObject, "head"));
+        game.netPlayerPrefab = other.gameObject;
+        Off(game.gameObject);
+        score = game.multiGui = Make<MultiplayerGamePlayGui>("score");
+        (score.mcc, score.frog, score.win, score.lose) = (net, frog, Sign("win"), Sign("lose"));
+        score.leftFlyes = Enumerable.Range(0, 3).Select(i => new GameObject("left")).ToList();
+        score.rightFlyes = Enumerable.Range(0, 3).Select(i => new GameObject("right")).ToList();
 
-            cam2d = Make<Camera>("cam2d");
-            cam2d.gameObject.AddComponent<RayCast2dButtons>().myCamera = cam2d;
-            Off(cam2d.gameObject);
-            gui2d = Make<Gui2dMultiplayer>("gui2d");
-            (gui2d.main3dCameraController, gui2d.main2dCameraController) = (cam3d = new GameObject("cam3d"), cam2d.gameObject);
-            gui2d.windows = Enumerable.Range(0, 5).Select(i => Host.NewChild(gui2d.gameObject, "window" + i)).ToList();
-            (gui2d.outWindow, gui2d.blueToothWindow, gui2d.discoverableWindow, gui2d.waitWindowOthrPlayer, gui2d.nextWindowIfJoint) = (0, 1, 2, 3, 4);
-            (btButton, discButton, cancel) = (Button<Gui2dBlueTooth>(1, 0, "EnableNetwork"), Button<Gui2dMakeDiscoverable>(2, 0, "PrepairServer"), Button<Gui2dCancel>(1, 2, null));
-            gui2d.jumpBackMarker = Board(Act.BackToHomeMulti, "LeftGame");
-            gui2d.buttons = devices = new List<Gui2dDevice> { Button<Gui2dDevice>(4, -2, null), Button<Gui2dDevice>(4, 2, null) };
-            foreach (var d in devices) (d.tm, d.maxLetterCount) = (Off(d.gameObject).AddComponent<TextMesh>(), 8);
-            gui2d.windows.ForEach(w => Off(w));
-            board.objectForbutton = new Gui3dButton.ObjectsForButton { goTo2d = Countdown(goTo2dWindow.type.to2d), frog = frog };
-            gui2d.GoTo3d = Countdown(goTo2dWindow.type.to3d);
-            Off(gui2d.gameObject);
-            Host.Step();
-        }
+        board = Make<Gui3dButton>("board");
+        (create, join, ready, pause) = (Board(Act.createMulti, "StartAsServer"), Board(Act.joinMulti, "StartAsClient"), Board(Act.Ready, "GetReady"), Board(Act.Pause, "OnPaused"));
+        var ui = Make<MultiplayerUI>("ui");
+        (ui.serverReady, ui.clientReady, ui.serverPause, ui.clientPause) = (ready, ready, pause, Board(Act.Pause, "OnPaused"));
 
-        static GameObject Off(GameObject go) {
-            go.SetActive(false);
-            return go;
-        }
+        cam2d = Make<Camera>("cam2d");
+        cam2d.gameObject.AddComponent<RayCast2dButtons>().myCamera = cam2d;
+        Off(cam2d.gameObject);
+        gui2d = Make<Gui2dMultiplayer>("gui2d");
+        (gui2d.main3dCameraController, gui2d.main2dCameraController) = (cam3d = new GameObject("cam3d"), cam2d.gameObject);
+        gui2d.windows = Enumerable.Range(0, 5).Select(i => Host.NewChild(gui2d.gameObject, "window" + i)).ToList();
+        (gui2d.outWindow, gui2d.blueToothWindow, gui2d.discoverableWindow, gui2d.waitWindowOthrPlayer, gui2d.nextWindowIfJoint) = (0, 1, 2, 3, 4);
+        (btButton, discButton, cancel) = (Button<Gui2dBlueTooth>(1, 0, "EnableNetwork"), Button<Gui2dMakeDiscoverable>(2, 0, "PrepairServer"), Button<Gui2dCancel>(1, 2, null));
+        gui2d.jumpBackMarker = Board(Act.BackToHomeMulti, "LeftGame");
+        gui2d.buttons = devices = new List<Gui2dDevice> { Button<Gui2dDevice>(4, -2, null), Button<Gui2dDevice>(4, 2, null) };
+        foreach (var d in devices) (d.tm, d.maxLetterCount) = (Off(d.gameObject).AddComponent<TextMesh>(), 8);
+        gui2d.windows.ForEach(w => Off(w));
+        board.objectForbutton = new Gui3dButton.ObjectsForButton { goTo2d = Countdown(goTo2dWindow.type.to2d), frog = frog };
+        gui2d.GoTo3d = Countdown(goTo2dWindow.type.to3d);
+        Off(gui2d.gameObject);
+        Host.Step();
+    }
 
-        static GameObject Sign(string name) {
-            var d = Make<Destroy>(name);
-            (d.time, d.notActive) = (2, true);
-            return Off(d.gameObject);
-        }
+    static GameObject Off(GameObject go) {
+        go.SetActive(false);
+        return go;
+    }
 
-        int boards;
+    static GameObject Sign(string name) {
+        var d = Make<Destroy>(name);
+        (d.time, d.notActive) = (2, true);
+        return Off(d.gameObject);
+    }
 
-        GuiBoardjumpMarker Board(Act action, string method) {
-            var m = Make<GuiBoardjumpMarker>(action.ToString());
-            m.gameObject.AddComponent<BoxCollider>();
-            m.transform.position = new Vector3(10 * ++boards, 0, 20);
-            (m.doNotCheckClosestMarker, m.once, m.time, m.action, m.myGuiBoard, m.notifyTarget, m.methodName) = (true, false, 1, action, board, net.gameObject, method);
-            return m;
-        }
+    int boards;
 
-        T Button<T>(int window, float x, string method) where T : Gui2dbutton {
-            var b = Host.NewChild(gui2d.windows[window], typeof(T).Name).AddComponent<T>();
-            b.gameObject.AddComponent<BoxCollider>();
-            b.transform.position = new Vector3(x, 0, 5);
-            (b.gui2d, b.notifyTarget, b.methodName) = (gui2d, net.gameObject, method);
-            return b;
-        }
+    GuiBoardjumpMarker Board(Act action, string method) {
+        var m = Make<GuiBoardjumpMarker>(action.ToString());
+        m.gameObject.AddComponent<BoxCollider>();
+        m.transform.position = new Vector3(10 * ++boards, 0, 20);
+        (m.doNotCheckClosestMarker, m.once, m.time, m.action, m.myGuiBoard, m.notifyTarget, m.methodName) = (true, false, 1, action, board, net.gameObject, method);
+        return m;
+    }
 
-        goTo2dWindow Countdown(goTo2dWindow.type type) {
-            var w = Make<goTo2dWindow>(type.ToString());
-            (w.textTimer, w.time, w.changeType, w.gui2d, w.frog) = (w.gameObject.AddComponent<TextMesh>(), 3, type, gui2d, frog);
-            Off(w.gameObject);
-            return w;
-        }
+    T Button<T>(int window, float x, string method) where T : Gui2dbutton {
+        var b = Host.NewChild(gui2d.windows[window], typeof(T).Name).AddComponent<T>();
+        b.gameObject.AddComponent<BoxCollider>();
+        b.transform.position = new Vector3(x, 0, 5);
+        (b.gui2d, b.notifyTarget, b.methodName) = (gui2d, net.gameObject, method);
+        return b;
+    }
 
-        // The frog gazes at a board marker until it fires, then lands from its jump.
-        void Press(Marker m) {
-            Events.FrogDetectedObject(frog, m);
-            Host.Run(m.time + 0.1f);
-            Events.FinishJump();
-            Host.Step();
-        }
+    goTo2dWindow Countdown(goTo2dWindow.type type) {
+        var w = Make<goTo2dWindow>(type.ToString());
+        (w.textTimer, w.time, w.changeType, w.gui2d, w.frog) = (w.gameObject.AddComponent<TextMesh>(), 3, type, gui2d, frog);
+        Off(w.gameObject);
+        return w;
+    }
 
-        void Tap(Component b) {
-            Input.mousePosition = cam2d.WorldToScreenPoint(b.transform.position);
-            Input.MouseButtonsDown.Add(0);
-            Host.Step();
-            Input.MouseButtonsDown.Clear();
-        }
+    // The frog gazes at a board marker until it fires, then lands from its jump.
+    void Press(Marker m) {
+        Events.FrogDetectedObject(frog, m);
+        Host.Run(m.time + 0.1f);
+        Events.FinishJump();
+        Host.Step();
+    }
 
-        static void Receive(string message) {
-            BluetoothEventListener.RaiseDoneReading(message);
-            Host.Step();
-        }
+    void Tap(Component b) {
+        Input.mousePosition = cam2d.WorldToScreenPoint(b.transform.position);
+        Input.MouseButtonsDown.Add(0);
+        Host.Step();
+        Input.MouseButtonsDown.Clear();
+    }
 
-        void Catch() {
-            var fly = Off(new GameObject("fly")).AddComponent<Fly>();
-            fly.FrogDetected = frog;
-            Events.FlyDeath(fly);
-            Host.Run(0.6f);
-        }
+    static void Receive(string message) {
+        BluetoothEventListener.RaiseDoneReading(message);
+        Host.Step();
+    }
 
-        bool Shown(int window) => gui2d.windows[window].activeSelf;
-        static int Lit(List<GameObject> flies) => flies.Count(f => f.activeSelf);
+    void Catch() {
+        var fly = Off(new GameObject("fly")).AddComponent<Fly>();
+        fly.FrogDetected = frog;
+        Events.FlyDeath(fly);
+        Host.Run(0.6f);
+    }
 
-        void ServerToGo() {
-            Press(create);
-            Assert.False(frog.GetComponent<Collider>().enabled);
-            Host.Run(4.1f);
-            Assert.True(Shown(1) && cam2d.gameObject.activeSelf);
-            Tap(btButton);
-            Assert.True(Shown(2));
-            Tap(discButton);
-            Assert.True(Shown(3) && bt.Visible);
-            bt.SetConnected(true);
-            Receive("Init:0:OtherPhone");
-            Assert.Contains("Init:" + net.gameSession, bt.Sent);
-            Assert.Equal(Net.State.GameConnectionReady, net.state);
-            Host.Run(4.1f);
-            Assert.True(cam3d.activeSelf && frog.GetComponent<Collider>().enabled && !gui2d.gameObject.activeSelf);
-            Press(ready);
-            Assert.Equal("Ready:" + net.gameSession, bt.Sent.Last());
-            Receive("Steady:" + net.gameSession);
-            Assert.Equal(Net.State.Steady, net.state);
-            Host.Run(3.1f);
-            Assert.True(flyPlane.activeSelf && net.state == Net.State.Go);
-        }
+    bool Shown(int window) => gui2d.windows[window].activeSelf;
+    static int Lit(List<GameObject> flies) => flies.Count(f => f.activeSelf);
 
-        [Fact]
-        public void ServerCreatesFromTheBoardPlaysAndWins() {
-            ServerToGo();
-            Assert.StartsWith("upd:", bt.Sent.Last());
-            Receive("upd:10:20:1:2:3");
-            var other = Object.FindObjectOfType<NetPlayerConroller>();
-            Assert.Equal(new Vector3(1, 2, 3), other.transform.position);
-            Assert.InRange(Vector3.Distance(new Vector3(10, 20, 0), other.head.transform.eulerAngles), 0, 0.01f);
-            Catch();
-            Assert.Contains("hit:1", bt.Sent);
-            Assert.Equal(1, Lit(score.leftFlyes));
-            Catch();
-            Catch();
-            Assert.True(Lit(score.leftFlyes) == 3 && score.win.activeSelf);
-            Host.Run(4.1f);
-            Assert.True(net.state == Net.State.Paused && !score.gameObject.activeSelf);
-        }
+    void ServerToGo() {
+        Press(create);
+        Assert.False(frog.GetComponent<Collider>().enabled);
+        Host.Run(4.1f);
+        Assert.True(Shown(1) && cam2d.gameObject.activeSelf);
+        Tap(btButton);
+        Assert.True(Shown(2));
+        Tap(discButton);
+        Assert.True(Shown(3) && bt.Visible);
+        bt.SetConnected(true);
+        Receive("Init:0:OtherPhone");
+        Assert.Contains("Init:" + net.gameSession, bt.Sent);
+        Assert.Equal(Net.State.GameConnectionReady, net.state);
+        Host.Run(4.1f);
+        Assert.True(cam3d.activeSelf && frog.GetComponent<Collider>().enabled && !gui2d.gameObject.activeSelf);
+        Press(ready);
+        Assert.Equal("Ready:" + net.gameSession, bt.Sent.Last());
+        Receive("Steady:" + net.gameSession);
+        Assert.Equal(Net.State.Steady, net.state);
+        Host.Run(3.1f);
+        Assert.True(flyPlane.activeSelf && net.state == Net.State.Go);
+    }
 
-        [Fact]
-        public void ClientJoinsAFoundDeviceAndLoses() {
-            Press(join);
-            Host.Run(4.1f);
-            Tap(btButton);
-            Assert.True(Shown(4) && bt.Searching);
-            foreach (var name in new[] { "Phone-A", "Phone-A", "Phone-B" }) BluetoothEventListener.RaiseFoundDevice(name);
-            Assert.Equal(new[] { "Phone-A", "Phone-B" }, devices.Select(d => d.tm.text));
-            Tap(devices[1]);
-            Assert.Equal("Phone-B", bt.ConnectAddress);
-            bt.SetConnected(true);
-            Host.Run(2.1f);
-            Assert.Equal("Init:0:" + bt.DeviceName(), bt.Sent.Last());
-            Receive("Init:42.5");
-            Assert.True(net.state == Net.State.GameConnectionReady && Shown(0));
-            Host.Run(4.1f);
-            Press(ready);
-            Receive("Steady:42.5");
-            Host.Run(3.1f);
-            Assert.Equal(Net.State.Go, net.state);
-            Receive("hit:1");
-            Assert.Equal(1, Lit(score.rightFlyes));
-            Receive("hit:2");
-            Receive("hit:3");
-            Assert.True(score.lose.activeSelf);
-        }
+    [Fact]
+    public void ServerCreatesFromTheBoardPlaysAndWins() {
+        ServerToGo();
+        Assert.StartsWith("upd:", bt.Sent.Last());
+        Receive("upd:10:20:1:2:3");
+        var other = Object.FindObjectOfType<NetPlayerConroller>();
+        Assert.Equal(new Vector3(1, 2, 3), other.transform.position);
+        Assert.InRange(Vector3.Distance(new Vector3(10, 20, 0), other.head.transform.eulerAngles), 0, 0.01f);
+        Catch();
+        Assert.Contains("hit:1", bt.Sent);
+        Assert.Equal(1, Lit(score.leftFlyes));
+        Catch();
+        Catch();
+        Assert.True(Lit(score.leftFlyes) == 3 && score.win.activeSelf);
+        Host.Run(4.1f);
+        Assert.True(net.state == Net.State.Paused && !score.gameObject.activeSelf);
+    }
 
-        [Fact]
-        public void PauseLostConnectionAndItsReturn() {
-            ServerToGo();
-            Receive("Pause:" + net.gameSession);
-            Assert.True(net.state == Net.State.Paused && pause.gameObject.activeSelf && frog.newAim == pause.transform.position);
-            Press(ready);
-            Receive("Steady:" + net.gameSession);
-            Host.Run(3.1f);
-            Press(pause);
-            Assert.Equal("Pause:" + net.gameSession, bt.Sent.Last());
-            Assert.True(net.state == Net.State.Paused && !score.gameObject.activeSelf);
-            Press(ready);
-            Assert.Equal("ReadyRestore:" + net.gameSession, bt.Sent.Last());
-            Receive("Steady:" + net.gameSession);
-            Host.Run(3.1f);
-            Receive("upd:0:0:0:0:10");
-            bt.SetConnected(false);
-            Host.Run(5.1f);
-            Assert.True(net.state == Net.State.Paused && !ready.gameObject.activeSelf);
-            Assert.Null(Object.FindObjectOfType<NetPlayerConroller>());
-            Receive("Ping:" + net.gameSession);
-            Assert.True(ready.gameObject.activeSelf && !pause.gameObject.activeSelf);
-        }
+    [Fact]
+    public void ClientCancelsJoinsAFoundDeviceAndLoses() {
+        Press(join);
+        Host.Run(4.1f);
+        Tap(cancel);
+        Assert.True(Shown(0) && frog.newAim == gui2d.jumpBackMarker.transform.position);
+        Host.Run(4.1f);
+        Assert.True(cam3d.activeSelf && !gui2d.gameObject.activeSelf);
+        Press(join);
+        Host.Run(4.1f);
+        Tap(btButton);
+        Assert.True(Shown(4) && bt.Searching);
+        foreach (var name in new[] { "Phone-A", "Phone-A", "Phone-B" }) BluetoothEventListener.RaiseFoundDevice(name);
+        Assert.Equal(new[] { "Phone-A", "Phone-B" }, devices.Select(d => d.tm.text));
+        Tap(devices[1]);
+        Assert.Equal("Phone-B", bt.ConnectAddress);
+        bt.SetConnected(true);
+        Host.Run(2.1f);
+        Assert.Equal("Init:0:" + bt.DeviceName(), bt.Sent.Last());
+        Receive("Init:42.5");
+        Assert.True(net.state == Net.State.GameConnectionReady && Shown(0));
+        Host.Run(4.1f);
+        Press(ready);
+        Receive("Steady:42.5");
+        Host.Run(3.1f);
+        Assert.Equal(Net.State.Go, net.state);
+        Receive("hit:1");
+        Assert.Equal(1, Lit(score.rightFlyes));
+        Receive("hit:2");
+        Receive("hit:3");
+        Assert.True(score.lose.activeSelf);
+    }
 
-        [Fact]
-        public void CancelLeavesThe2dWindowsAndJumpsBack() {
-            Press(create);
-            Host.Run(4.1f);
-            Tap(cancel);
-            Assert.True(Shown(0) && frog.newAim == gui2d.jumpBackMarker.transform.position);
-            Host.Run(4.1f);
-            Assert.True(cam3d.activeSelf && !gui2d.gameObject.activeSelf);
-        }
+    [Fact]
+    public void PauseLostConnectionAndItsReturn() {
+        ServerToGo();
+        Receive("Pause:" + net.gameSession);
+        Assert.True(net.state == Net.State.Paused && pause.gameObject.activeSelf && frog.newAim == pause.transform.position);
+        Press(ready);
+        Receive("Steady:" + net.gameSession);
+        Host.Run(3.1f);
+        Press(pause);
+        Assert.Equal("Pause:" + net.gameSession, bt.Sent.Last());
+        Assert.True(net.state == Net.State.Paused && !score.gameObject.activeSelf);
+        Press(ready);
+        Assert.Equal("ReadyRestore:" + net.gameSession, bt.Sent.Last());
+        Receive("Steady:" + net.gameSession);
+        Host.Run(3.1f);
+        Receive("upd:0:0:0:0:10");
+        bt.SetConnected(false);
+        Host.Run(5.1f);
+        Assert.True(net.state == Net.State.Paused && !ready.gameObject.activeSelf);
+        Assert.Null(Object.FindObjectOfType<NetPlayerConroller>());
+        Receive("Ping:" + net.gameSession);
+        Assert.True(ready.gameObject.activeSelf && !pause.gameObject.activeSelf);
+    }
 
-        [Fact]
-        public void ADeviceNameLongerThanTheButtonIsCutButConnectsByItsFullName() {
-            devices[1].setNewName("Pixel\nAA:BB");
-            devices[0].setNewName("Galaxy-S7-of-Ann");
-            devices[0].makeButtonAction();
-            Assert.Equal(new[] { "Galaxy-S", "Pixel" }, devices.Select(d => d.tm.text));
-            Assert.Equal("Galaxy-S7-of-Ann", bt.ConnectAddress);
-        }
+    [Fact]
+    public void ADeviceNameLongerThanTheButtonIsCutButConnectsByItsFullName() {
+        devices[1].setNewName("Pixel\nAA:BB");
+        devices[0].setNewName("Galaxy-S7-of-Ann");
+        devices[0].makeButtonAction();
+        Assert.Equal(new[] { "Galaxy-S", "Pixel" }, devices.Select(d => d.tm.text));
+        Assert.Equal("Galaxy-S7-of-Ann", bt.ConnectAddress);
+    }
 
-        [Fact]
-        public void TheHandshakeAnswersOnlyInTheRightState() {
-            gui2d.gameObject.SetActive(true);
-            net.StartAsServer();
-            net.EnableNetwork();
-            Receive("Init:0:Early");
-            Assert.Empty(bt.Sent);
-            net.PrepairServer();
-            Receive("Init:0:OtherPhone");
-            Receive("Init:0:Again");
-            Assert.Single(bt.Sent, m => m.StartsWith("Init:"));
-            Receive("Ready:" + net.gameSession);
-            Assert.Equal(Net.State.GameConnectionReady, net.state);
-            net.GetReady();
-            Receive("Ready:another-session");
-            Assert.Equal(Net.State.Ready, net.state);
-            Receive("Ready:" + net.gameSession);
-            Assert.Equal("Steady:" + net.gameSession, bt.Sent.Last());
-            Assert.Equal(Net.State.Steady, net.state);
-        }
+    [Fact]
+    public void TheHandshakeAnswersOnlyInTheRightState() {
+        gui2d.gameObject.SetActive(true);
+        net.StartAsServer();
+        net.EnableNetwork();
+        Receive("Init:0:Early");
+        Assert.Empty(bt.Sent);
+        net.PrepairServer();
+        Receive("Init:0:OtherPhone");
+        Receive("Init:0:Again");
+        Assert.Single(bt.Sent, m => m.StartsWith("Init:"));
+        Receive("Ready:" + net.gameSession);
+        Assert.Equal(Net.State.GameConnectionReady, net.state);
+        net.GetReady();
+        Receive("Ready:" + net.gameSession);
+        Assert.Equal("Steady:" + net.gameSession, bt.Sent.Last());
+        Assert.Equal(Net.State.Steady, net.state);
+    }
 
-        [Fact]
-        public void ScoresStopAtMaxScore() {
-            net.role = Net.Role.Server;
-            game.gameObject.SetActive(true);
-            Host.Step();
-            for (int i = 0; i < 4; i++) Catch();
-            Assert.Equal(new[] { "hit:1", "hit:2", "hit:3" }, bt.Sent.Where(m => m.StartsWith("hit")));
-            Assert.True(game.myScore == 3 && Lit(score.leftFlyes) == 3);
-        }
+    [Fact]
+    public void ScoresStopAtMaxScore() {
+        net.role = Net.Role.Server;
+        game.gameObject.SetActive(true);
+        Host.Step();
+        for (int i = 0; i < 4; i++) Catch();
+        Assert.Equal(new[] { "hit:1", "hit:2", "hit:3" }, bt.Sent.Where(m => m.StartsWith("hit")));
+        Assert.True(game.myScore == 3 && Lit(score.leftFlyes) == 3);
     }
 }

@@ -1,59 +1,59 @@
 using UnityEngine;
 using Xunit;
 
-namespace Game.Tests {
-    public class PathsTests : SceneTest {
-        bool ended;
+namespace Game.Tests;
 
-        /// <summary>A FlyPlane spawns one fly carrying the behaviour; the behaviour starts with the fly.</summary>
-        T Fly<T>(System.Action<T> setUp) where T : UnitsBehaviour {
-            var plane = Make<FlyPlane>("plane");
-            plane.gameObject.AddComponent<BoxCollider>().size = new Vector3(4, 4, 1);
-            plane.flyRadius = 1;
-            plane.flyCount = 1;
-            plane.fly = Host.NewPrefab("fly");
-            plane.fly.AddComponent<Fly>();
-            setUp(plane.fly.AddComponent<T>());
-            Host.Step();
-            var fly = plane.GetComponentInChildren<Fly>();
-            var move = fly.GetComponent<T>();
-            move.SetStartParametrs(() => ended = true, 0, fly);
-            return move;
-        }
+public class PathsTests : SceneTest {
+    bool ended;
 
-        [Fact]
-        public void FlySplineMoveFliesAFlyRoundItsMegaShapeLoopToTheEnd() {
-            var move = Fly<FlySplineMove>(m => (m.splineObject, m.distanceSmooth, m.rotateSpeed) = (Host.NewPrefab("spline").AddComponent<MegaShape>().gameObject, 0.01f, 1));
-            var shape = Object.FindObjectOfType<MegaShape>();
-            Assert.Equal(5, shape.splines[0].knots.Count);
-            Vector3 start = move.transform.position;
-            float far = 0;
-            while (!ended && Time.time < 60) {
-                Host.Step(1 / 30f);
-                far = Mathf.Max(far, Vector3.Distance(start, move.transform.position));
-            }
-            Assert.True(ended);
-            Assert.InRange(far, 0.5f, 6f);
-            Assert.InRange(Vector3.Distance(start, move.transform.position), 0, 0.1f);
-            Assert.True(shape == null && !move.enabled);
-        }
+    /// <summary>A FlyPlane spawns one fly carrying the behaviour; the behaviour starts with the fly.</summary>
+    T Fly<T>(System.Action<T> setUp) where T : UnitsBehaviour {
+        var plane = Make<FlyPlane>("plane");
+        plane.gameObject.AddComponent<BoxCollider>().size = new Vector3(4, 4, 1);
+        plane.flyRadius = 1;
+        plane.flyCount = 1;
+        plane.fly = Host.NewPrefab("fly");
+        plane.fly.AddComponent<Fly>();
+        setUp(plane.fly.AddComponent<T>());
+        Host.Step();
+        var fly = plane.GetComponentInChildren<Fly>();
+        var move = fly.GetComponent<T>();
+        move.SetStartParametrs(() => ended = true, 0, fly);
+        return move;
+    }
 
-        [Fact]
-        public void TestBezierFliesAFlyAlongItsBezierPathToTheEnd() {
-            var path = Host.NewPrefab("path").AddComponent<Bezier>();
-            path.AddPoint();
-            path.AddPoint();
-            path.AddPoint();
-            var move = Fly<TestBezier>(m => (m.bezierObject, m.distanceSmooth, m.rotateSpeed) = (path.gameObject, 0.01f, 1));
-            float nearMiddle = 100;
-            while (!ended && Time.time < 120) {
-                Host.Step(1 / 30f);
-                nearMiddle = Mathf.Min(nearMiddle, Vector3.Distance(new Vector3(0, 10, 0), move.transform.position));
-            }
-            Assert.True(ended);
-            Assert.InRange(nearMiddle, 0, 0.5f);
-            Assert.InRange(Vector3.Distance(new Vector3(0, 20, 0), move.transform.position), 0, 0.5f);
-            Assert.False(move.enabled);
+    [Fact]
+    public void FlySplineMoveFliesAFlyRoundItsMegaShapeLoopToTheEnd() {
+        var move = Fly<FlySplineMove>(m => (m.splineObject, m.distanceSmooth, m.rotateSpeed) = (Host.NewPrefab("spline").AddComponent<MegaShape>().gameObject, 0.01f, 1));
+        var shape = Object.FindObjectOfType<MegaShape>();
+        Assert.Equal(5, shape.splines[0].knots.Count);
+        Vector3 start = move.transform.position;
+        float far = 0;
+        while (!ended && Time.time < 60) {
+            Host.Step(1 / 30f);
+            far = Mathf.Max(far, Vector3.Distance(start, move.transform.position));
         }
+        Assert.True(ended);
+        Assert.InRange(far, 0.5f, 6f);
+        Assert.InRange(Vector3.Distance(start, move.transform.position), 0, 0.1f);
+        Assert.True(shape == null && !move.enabled);
+    }
+
+    [Fact]
+    public void TestBezierFliesAFlyAlongItsBezierPathToTheEnd() {
+        var path = Host.NewPrefab("path").AddComponent<Bezier>();
+        path.AddPoint();
+        path.AddPoint();
+        path.AddPoint();
+        var move = Fly<TestBezier>(m => (m.bezierObject, m.distanceSmooth, m.rotateSpeed) = (path.gameObject, 0.01f, 1));
+        float nearMiddle = 100;
+        while (!ended && Time.time < 120) {
+            Host.Step(1 / 30f);
+            nearMiddle = Mathf.Min(nearMiddle, Vector3.Distance(new Vector3(0, 10, 0), move.transform.position));
+        }
+        Assert.True(ended);
+        Assert.InRange(nearMiddle, 0, 0.5f);
+        Assert.InRange(Vector3.Distance(new Vector3(0, 20, 0), move.transform.position), 0, 0.5f);
+        Assert.False(move.enabled);
     }
 }
