@@ -4,10 +4,9 @@ using Xunit;
 namespace Game.Tests;
 
 public class PathsTests : SceneTest {
-    bool ended;
-
-    /// <summary>A FlyPlane spawns one fly carrying the behaviour; the behaviour starts with the fly.</summary>
+    /// <summary>A FlyPlane spawns one fly carrying the behaviour; the fly starts it through the UnitsController.</summary>
     T Fly<T>(System.Action<T> setUp) where T : UnitsBehaviour {
+        Make<UnitsController>("units");
         var plane = Make<FlyPlane>("plane");
         plane.gameObject.AddComponent<BoxCollider>().size = new Vector3(4, 4, 1);
         plane.flyRadius = 1;
@@ -16,9 +15,8 @@ public class PathsTests : SceneTest {
         plane.fly.AddComponent<Fly>();
         setUp(plane.fly.AddComponent<T>());
         Host.Step();
-        var fly = plane.GetComponentInChildren<Fly>();
-        var move = fly.GetComponent<T>();
-        move.SetStartParametrs(() => ended = true, 0, fly);
+        Host.Step();
+        var move = plane.GetComponentInChildren<Fly>().GetComponent<T>();
         return move;
     }
 
@@ -29,14 +27,14 @@ public class PathsTests : SceneTest {
         Assert.Equal(5, shape.splines[0].knots.Count);
         Vector3 start = move.transform.position;
         float far = 0;
-        while (!ended && Time.time < 60) {
+        while (move.enabled && Time.time < 60) {
             Host.Step(1 / 30f);
             far = Mathf.Max(far, Vector3.Distance(start, move.transform.position));
         }
-        Assert.True(ended);
+        Assert.False(move.enabled);
         Assert.InRange(far, 0.5f, 6f);
         Assert.InRange(Vector3.Distance(start, move.transform.position), 0, 0.1f);
-        Assert.True(shape == null && !move.enabled);
+        Assert.True(shape == null);
     }
 
     [Fact]
@@ -47,13 +45,12 @@ public class PathsTests : SceneTest {
         path.AddPoint();
         var move = Fly<TestBezier>(m => (m.bezierObject, m.distanceSmooth, m.rotateSpeed) = (path.gameObject, 0.01f, 1));
         float nearMiddle = 100;
-        while (!ended && Time.time < 120) {
+        while (move.enabled && Time.time < 120) {
             Host.Step(1 / 30f);
             nearMiddle = Mathf.Min(nearMiddle, Vector3.Distance(new Vector3(0, 10, 0), move.transform.position));
         }
-        Assert.True(ended);
+        Assert.False(move.enabled);
         Assert.InRange(nearMiddle, 0, 0.5f);
         Assert.InRange(Vector3.Distance(new Vector3(0, 20, 0), move.transform.position), 0, 0.5f);
-        Assert.False(move.enabled);
     }
 }
