@@ -4,29 +4,20 @@ using Xunit;
 
 namespace Game.Tests {
     /// <summary>
-    /// The windows that Events.MakeGuiWindow makes through GuiController, in a level made of the
-    /// real controllers. The flies' deaths and the frog's gaze are raised as the hunt raises them.
+    /// The windows that Events.MakeGuiWindow makes through GuiController, in a level (LevelTest)
+    /// whose frog hunts and gazes markers.
     /// </summary>
-    public class GuiTests : SceneTest {
-        FlowController flow;
-        Frog frog;
-        Inventory inventory;
+    public class GuiTests : LevelTest {
         GuiController gui;
 
         void Level(bool timeMode = false) {
-            flow = Make<FlowController>("flow");
-            flow.timeMode = timeMode;
-            flow.timerToDeath = 60;
-            frog = Make<Frog>("frog");
-            flow.player = frog;
-            inventory = Make<Inventory>("inventory");
-            inventory.flowController = flow;
+            base.Level();
+            inventory.flowController.timeMode = timeMode;
+            inventory.flowController.timerToDeath = 60;
             inventory.flyScoreCoef = new float[] { 2, 5 };
             inventory.bonusScoreCoef = 10;
             inventory.rewardScoreCoef = 20;
             inventory.scoreToStar = 100;
-            Make<ObjectsController>("objects").flowController = flow;
-            Make<UnitsController>("units").flowController = flow;
             gui = Make<GuiController>("gui");
             gui.inventory = inventory;
             gui.totalScoreWindow = Window<TotalScore>("small");
@@ -75,34 +66,37 @@ namespace Game.Tests {
         static T Made<T>(string prefab) where T : Component => GameObject.Find(prefab + "(Clone)").GetComponent<T>();
         static string Text(GameObject o) => o.GetComponent<TextMesh>().text;
 
-        static void Die(int subtype, Fly.flyAnimal animal = Fly.flyAnimal.fly) {
-            var fly = Make<Fly>("fly");
-            fly.subtype = subtype;
-            fly._flyAnimal = animal;
-            if (animal == Fly.flyAnimal.fish) Events.FishDeath(fly); else Events.FlyDeath(fly);
+        /// <summary>Flies of subtype 1 counted dead by hand, where a test needs only the counts.</summary>
+        static void Die(int flies) {
+            var fly = Host.NewPrefab("fly").AddComponent<Fly>();
+            fly.subtype = 1;
+            for (int i = 0; i < flies; i++) Events.FlyDeath(fly);
         }
 
-        T Gaze<T>(string name) where T : Marker {
-            var marker = Make<T>(name);
+        /// <summary>A marker of half a second's gaze at that point.</summary>
+        static T Put<T>(Vector3 at) where T : Marker {
+            var marker = Make<T>(typeof(T).Name);
+            marker.transform.position = at;
+            marker.gameObject.AddComponent<BoxCollider>().size = Vector3.one * 0.2f;
             marker.time = 0.5f;
-            Host.Step();
-            Events.FrogDetectedObject(frog, marker);
             return marker;
         }
 
         [Fact]
         public void LevelEndWindowShowsTheInventorysCountsAndTotal() {
             Level();
-            Die(0); Die(0); Die(1); Die(0, Fly.flyAnimal.fish);
-            Gaze<Bonus>("bonus").showlabel = "Bonus!";
-            Host.Run(1f);
+            // In the gaze, one behind the other: a fish, two flies and a bonus.
+            Plane(new Vector3(0, 0, 1), Fly.flyAnimal.fish);
+            Plane(new Vector3(0, 0, 2), flies: 2);
+            Put<Bonus>(new Vector3(0, 0, 2.7f)).showlabel = "Bonus!";
+            Host.Run(9f);
 
             Show(ShowGuiObject.guiElements.totalBigResults, 3);
             Host.Step();
             var window = Made<BigTotalScore>("big");
             Assert.Equal(new Vector3(3, 1, 2), window.transform.position);
-            Assert.Equal("3", Text(window.flyCount));
-            Assert.Equal("9", Text(window.flyScore));
+            Assert.Equal("2", Text(window.flyCount));
+            Assert.Equal("10", Text(window.flyScore));
             Assert.Equal("1", Text(window.fishCount));
             Assert.Equal("x 50 =", Text(window.fishCoef));
             Assert.Equal("50", Text(window.fishScore));
@@ -110,11 +104,11 @@ namespace Game.Tests {
             Assert.Equal("x 10 =", Text(window.bonusCoef));
             Assert.Equal("10", Text(window.bonusScore));
             Assert.Equal("0", Text(window.collectionsCount));
-            Assert.Equal("69", Text(window.total));
+            Assert.Equal("70", Text(window.total));
 
             // Its Start writes the total again from the inventory it was handed.
             Host.Step();
-            Assert.Equal("69", Text(window.total));
+            Assert.Equal("70", Text(window.total));
         }
 
         [Fact]
@@ -159,19 +153,16 @@ namespace Game.Tests {
         [Fact]
         public void ABonusLabelShowsItsLabelAndACollectionLabelTheCollectionsName() {
             Level();
-            var item = Gaze<CollectionItem>("shell");
+            var item = Put<CollectionItem>(new Vector3(-0.3f, 0, 2));
             item.rewardId = 7;
             item.rewardName = "Golden shell";
-            item.transform.position = new Vector3(1, 0, 0);
-            var bonus = Gaze<Bonus>("bonus");
-            bonus.showlabel = "Bonus!";
-            bonus.transform.position = new Vector3(2, 0, 0);
-            Host.Run(0.6f);
+            Put<Bonus>(new Vector3(0.3f, 0, 2)).showlabel = "Bonus!";
+            Host.Run(0.7f);
 
             var labels = GameObject.FindObjectsOfType<UpSimpleMessage>();
             Assert.Equal(2, labels.Length);
-            Assert.Equal("Golden shell", Text(labels.Single(l => l.transform.position.x < 1.5f).text));
-            Assert.Equal("Bonus!", Text(labels.Single(l => l.transform.position.x > 1.5f).text));
+            Assert.Equal("Golden shell", Text(labels.Single(l => l.transform.position.x < 0).text));
+            Assert.Equal("Bonus!", Text(labels.Single(l => l.transform.position.x > 0).text));
         }
 
         [Fact]
@@ -179,7 +170,7 @@ namespace Game.Tests {
             Level();
             FlowController.CurrentLevelId = 3;
             inventory.scoreToStar = 10;
-            Die(1); Die(1); Die(1); Die(1); Die(1);
+            Die(5);
             Events.SaveLevelData();
             Assert.Equal(2, inventory.currentlevelProgressToSave.stars);
 
