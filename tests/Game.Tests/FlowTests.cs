@@ -9,53 +9,55 @@ using Stage = FlowController.StageNames;
 namespace Game.Tests {
     /// <summary>Level flow, saved progress and achievements: FlowController and GlobalStorage
     /// with the scenes, stages, markers and achievements that use them.</summary>
-    public class FlowTests : SceneTest {
-        FlowController flow;
-        Inventory inventory;
-        Frog frog;
+    public class FlowTests : LevelTest {
         LevelChangeMarker end;
         readonly Fly fly = Host.NewPrefab("fly").AddComponent<Fly>();
 
-        /// <summary>What every scene holds: the controllers, the player frog and a marker that
-        /// leaves for the menu.</summary>
+        /// <summary>Every scene: the level, 50 a fly, and behind the frog a marker to the menu.</summary>
         void Controllers() {
-            var go = new GameObject("controllers");
-            flow = go.AddComponent<FlowController>();
-            flow.player = frog = Make<Frog>("frog");
-            go.AddComponent<ObjectsController>().flowController = flow;
-            inventory = go.AddComponent<Inventory>();
-            inventory.flowController = flow;
-            inventory.flyScoreCoef = new float[] { 50 };
+            Level();
+            inventory.flyScoreCoef = new float[] { 50, 50 };
             inventory.scoreToStar = 100;
-            Events.GetPlayer = () => frog;
-            end = Make<LevelChangeMarker>("end");
+            end = Put<LevelChangeMarker>(Vector3.back * 2);
             end.goToStage = Stage.MainMenuScene;
-            end.time = 0.5f;
         }
 
         void Scene(string name, Action extra = null) {
             Host.RegisterScene(name, () => { Controllers(); extra?.Invoke(); });
         }
 
+        /// <summary>A marker of half a second's gaze.</summary>
+        static T Put<T>(Vector3 at) where T : Marker {
+            var m = Make<T>(typeof(T).Name);
+            m.transform.position = at;
+            m.gameObject.AddComponent<BoxCollider>().size = Vector3.one * 0.2f;
+            m.time = 0.5f;
+            return m;
+        }
+
+        /// <summary>The frog turns its head to the marker until it fires.</summary>
         void Gaze(Marker m) {
-            Host.Step();
-            Events.FrogDetectedMarker(frog, m);
+            Look(Mathf.Atan2(m.transform.position.x, m.transform.position.z) * Mathf.Rad2Deg);
             Host.Run(m.time + 0.1f);
         }
 
-        void Eat(int flies) {
-            for (int i = 0; i < flies; i++) {
-                Events.FlyDeath(fly);
-                Events.FrogEatFly?.Invoke(fly, frog);
-            }
+        /// <summary>The frog eats a plane of flies (or a fish) ahead.</summary>
+        void Eat(int flies, Fly.flyAnimal animal = Fly.flyAnimal.fly) {
+            Look(0);
+            Plane(Vector3.forward * 1.5f, animal, flies);
+            Host.Run(3f * flies);
+        }
+
+        /// <summary>Flies counted dead by hand, where only the counts matter.</summary>
+        void Count(int flies) {
+            for (int i = 0; i < flies; i++) Events.FlyDeath(fly);
         }
 
         CollectionItem Item(int id, int group) {
-            var c = Make<CollectionItem>("item" + id);
+            var c = Put<CollectionItem>(Vector3.right * 2);
             c.rewardId = id;
             c.rewardName = "shell " + id;
             c.collectionGroup = group;
-            c.time = 0.5f;
             return c;
         }
 
@@ -66,12 +68,12 @@ namespace Game.Tests {
             Make<Levels>("levels").levels = Enumerable.Range(1, 4).Select(id => new Levels.Level {
                 id = id, levelIdThaIWillOpen = id + 1, state = id == 1 ? Levels.levelState.open : Levels.levelState.close
             }).ToArray();
+            // Levels 3 and 4 to the sides, 1 and 2 above the gaze.
             return Enumerable.Range(1, 4).Select(id => {
-                var m = Make<LevelChangeMainMenuMarker>("level " + id);
+                var m = Put<LevelChangeMainMenuMarker>(id == 3 ? Vector3.left * 2 : id == 4 ? Vector3.right * 2 : Vector3.up * 5);
                 m.levelId = id;
                 m.goToStage = Stage.Stage3;
                 m.inventory = inventory;
-                m.time = 0.5f;
                 GameObject Child(string n) => Host.NewChild(m.gameObject, n);
                 m.open = Child("open");
                 m.close = Child("close");
@@ -148,25 +150,21 @@ namespace Game.Tests {
             }
             var s5 = Stage<State>("s5", null);
             var s4 = Stage<TimeState>("s4", s5);
-            var done = Host.NewChild(s4.gameObject, "done").AddComponent<MarkerStateComplete>();
+            var done = Put<MarkerStateComplete>(Vector3.left * 2);
+            done.transform.parent = s4.transform;
             done.stateOff = s4;
-            done.time = 0.5f;
             var s3 = Stage<TimeState>("s3", s4);
             s3.time = 1;
             var s2 = Stage<StateMarkerDetected>("Checkpoint2", s3);
-            s2.markerDetected = Make<Marker>("checkpoint");
-            s2.markerDetected.time = 0.5f;
+            s2.markerDetected = Put<Marker>(Vector3.right * 2);
             var s1 = Stage<FlyCountState>("s1", s2);
             s1.flyCountEated = 2;
             s1.gameObject.SetActive(true);
             bool[] Active() => new State[] { s1, s2, s3, s4, s5 }.Select(s => s.gameObject.activeSelf).ToArray();
 
-            Host.Run(0.1f);
             Eat(1);
-            Host.Run(0.1f);
             Assert.Equal(new[] { true, false, false, false, false }, Active());
             Eat(1);
-            Host.Run(0.1f);
             Assert.Equal(new[] { false, true, false, false, false }, Active());
             Gaze(s2.markerDetected);
             Host.Run(0.1f);
@@ -194,17 +192,16 @@ namespace Game.Tests {
             }
             Scene("MainMenuScene");
             Scene("Stage2", () => {
-                flow.timeMode = true;
-                flow.timerToDeath = 3;
-                bonus = Make<BonusTimeMarker>("bonus");
+                inventory.flowController.timeMode = true;
+                inventory.flowController.timerToDeath = 3;
+                bonus = Put<BonusTimeMarker>(Vector3.right * 2);
                 bonus.bonusTime = 5;
-                bonus.time = 0.5f;
                 left = Clock(GuiStructures.GuiTime.type.timeToEnd);
                 total = Clock(GuiStructures.GuiTime.type.timeTotal);
             });
             FlowController.CurrentLevelId = 2;
             Host.LoadScene("Stage2");
-            Eat(3);
+            Count(3);
 
             Gaze(bonus);
             Assert.Equal("00:00:07", left.text);
@@ -225,7 +222,7 @@ namespace Game.Tests {
             FlowController.CurrentLevelId = 1;
             Host.LoadScene("Stage1");
             Eat(3);
-            Events.FishDeath(fly);
+            Eat(1, Fly.flyAnimal.fish);
             Gaze(end);
             Assert.Equal("MainMenuScene", Host.ActiveScene);
 
@@ -243,7 +240,7 @@ namespace Game.Tests {
             Scene("Stage1");
             FlowController.CurrentLevelId = 1;
             Host.LoadScene("Stage1");
-            Eat(10);
+            Count(10);
             Gaze(end);
             Assert.Equal(3, GlobalStorage.Init.getStars(1));
         }
@@ -251,7 +248,6 @@ namespace Game.Tests {
         [Fact]
         public void AchievementsAreCapturedOnceAndTheChecksShowWhatIsSaved() {
             Events.MakeGuiWindow = (t, info) => { };
-            CollectionItem[] items = null;
             Scene("MainMenuScene");
             Scene("Stage1", () => {
                 var flies = Make<FlyAchievment>("flies");
@@ -263,7 +259,6 @@ namespace Game.Tests {
                 shells.CollectionCount = 2;
                 shells.rewardId = 20;
                 shells.rewadlevel = 1;
-                items = new[] { 21, 22, 23 }.Select(id => Item(id, 7)).ToArray();
             });
             FlowController.CurrentLevelId = 1;
             Host.LoadScene("Stage1");
@@ -271,13 +266,9 @@ namespace Game.Tests {
             Events.AchievementCapture += a => { captured.Add(a.rewardId); return false; };
 
             Eat(1);
-            Host.Run(0.2f);
             Assert.Empty(captured);
-            for (int i = 0; i < 2; i++) {
-                Eat(1);
-                Host.Run(0.2f);
-            }
-            foreach (var item in items) Gaze(item);
+            Eat(2);
+            foreach (int id in new[] { 21, 22, 23 }) Gaze(Item(id, 7));
             Host.Run(0.2f);
             Assert.Equal(new[] { 10, 20 }, captured);
             Gaze(end);
