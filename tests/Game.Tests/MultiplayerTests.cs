@@ -7,15 +7,15 @@ using Act = Gui3dButton.buttonsAction;
 
 namespace Game.Tests;
 
-/// <summary>One phone of the Bluetooth game; the test plays the other phone through the plugin's events.</summary>
-public class MultiplayerTests : SceneTest {
+/// <summary>One phone of the Bluetooth game in a level; the test plays the other phone through the plugin's events.</summary>
+public class MultiplayerTests : LevelTest {
     readonly Bluetooth bt = Bluetooth.Instance();
-    readonly Frog frog;
     readonly Gui3dButton board;
     readonly GuiBoardjumpMarker create, join, ready, pause;
     readonly Gui2dMultiplayer gui2d;
     readonly Camera cam2d;
-    readonly GameObject cam3d, flyPlane;
+    readonly GameObject cam3d;
+    readonly FlyPlane flies;
     readonly Gui2dbutton btButton, discButton, cancel;
     readonly List<Gui2dDevice> devices;
     readonly Net net;
@@ -25,18 +25,12 @@ public class MultiplayerTests : SceneTest {
     public MultiplayerTests() {
         bt.Sent.Clear();
         bt.DisableBluetooth();
-        var flow = Make<FlowController>("flow");
-        flow.gameObject.AddComponent<UnitsController>().flowController = flow;
-        flow.gameObject.AddComponent<ObjectsController>().flowController = flow;
-        frog = flow.player = Make<Frog>("frog");
-        frog.gameObject.AddComponent<BoxCollider>();
-        (frog.skine, frog.myAnimator, frog.eatSound, frog.fakeFly) = (frog.gameObject.AddComponent<MeshRenderer>(),
-            frog.gameObject.AddComponent<Animator>(), frog.gameObject.AddComponent<AudioSource>(), Host.NewChild(frog.gameObject, "fakeFly"));
-
+        Level();
+        flies = Plane(Vector3.up * 1.5f, flies: 4);
         net = Make<Net>("net");
-        (net.canLostConnection, net.Go321, net.flyPlane) = (true, Host.NewPrefab("321"), flyPlane = Off(new GameObject("flyPlane")));
+        (net.canLostConnection, net.Go321, net.flyPlane) = (true, Host.NewPrefab("321"), Off(flies.gameObject));
         game = net.mtpc = Make<MultiplayerController>("game");
-        (game.mtpcc, game.playerObject, game.playerObjectRoot, game.minusOne) = (net, frog.gameObject, frog.transform, Host.NewPrefab("-1"));
+        (game.mtpcc, game.playerObject, game.playerObjectRoot, game.minusOne) = (net, frog.gameObject, Root, Host.NewPrefab("-1"));
         (game.serverSapunPoint, game.clientSapunPoint) = (new GameObject("serverPoint").transform, new GameObject("clientPoint").transform);
         var other = Host.NewPrefab("otherFrog").AddComponent<NetPlayerConroller>();
         (other.tongue, other.fly, other.head) = (other.gameObject.AddComponent<Animator>(), Host.NewChild(other.gameObject, "fly"), Host.NewChild(other.gameObject, "head"));
@@ -48,9 +42,11 @@ public class MultiplayerTests : SceneTest {
         score.rightFlyes = Enumerable.Range(0, 3).Select(i => new GameObject("right")).ToList();
 
         board = Make<Gui3dButton>("board");
-        (create, join, ready, pause) = (Board(Act.createMulti, "StartAsServer"), Board(Act.joinMulti, "StartAsClient"), Board(Act.Ready, "GetReady"), Board(Act.Pause, "OnPaused"));
+        // A button to each side of the frog; the two it never gazes are far off.
+        (create, join, ready, pause) = (Board(Act.createMulti, "StartAsServer", Vector3.forward), Board(Act.joinMulti, "StartAsClient", Vector3.right),
+            Board(Act.Ready, "GetReady", Vector3.back), Board(Act.Pause, "OnPaused", Vector3.left));
         var ui = Make<MultiplayerUI>("ui");
-        (ui.serverReady, ui.clientReady, ui.serverPause, ui.clientPause) = (ready, ready, pause, Board(Act.Pause, "OnPaused"));
+        (ui.serverReady, ui.clientReady, ui.serverPause, ui.clientPause) = (ready, ready, pause, Board(Act.Pause, "OnPaused", new Vector3(-5, 0, 5)));
 
         cam2d = Make<Camera>("cam2d");
         cam2d.gameObject.AddComponent<RayCast2dButtons>().myCamera = cam2d;
@@ -60,20 +56,18 @@ public class MultiplayerTests : SceneTest {
         gui2d.windows = Enumerable.Range(0, 5).Select(i => Host.NewChild(gui2d.gameObject, "window" + i)).ToList();
         (gui2d.outWindow, gui2d.blueToothWindow, gui2d.discoverableWindow, gui2d.waitWindowOthrPlayer, gui2d.nextWindowIfJoint) = (0, 1, 2, 3, 4);
         (btButton, discButton, cancel) = (Button<Gui2dBlueTooth>(1, 0, "EnableNetwork"), Button<Gui2dMakeDiscoverable>(2, 0, "PrepairServer"), Button<Gui2dCancel>(1, 2, null));
-        gui2d.jumpBackMarker = Board(Act.BackToHomeMulti, "LeftGame");
+        gui2d.jumpBackMarker = Board(Act.BackToHomeMulti, "LeftGame", new Vector3(5, 0, 5));
         gui2d.buttons = devices = new List<Gui2dDevice> { Button<Gui2dDevice>(4, -2, null), Button<Gui2dDevice>(4, 2, null) };
         foreach (var d in devices) (d.tm, d.maxLetterCount) = (Off(d.gameObject).AddComponent<TextMesh>(), 8);
         gui2d.windows.ForEach(w => Off(w));
         board.objectForbutton = new Gui3dButton.ObjectsForButton { goTo2d = Countdown(goTo2dWindow.type.to2d), frog = frog };
         gui2d.GoTo3d = Countdown(goTo2dWindow.type.to3d);
         Off(gui2d.gameObject);
+        Turn(Vector3.down);
         Host.Step();
     }
 
-    static GameObject Off(GameObject go) {
-        go.SetActive(false);
-        return go;
-    }
+    static GameObject Off(GameObject go) { go.SetActive(false); return go; }
 
     static GameObject Sign(string name) {
         var d = Make<Destroy>(name);
@@ -81,13 +75,13 @@ public class MultiplayerTests : SceneTest {
         return Off(d.gameObject);
     }
 
-    int boards;
-
-    GuiBoardjumpMarker Board(Act action, string method) {
+    // A board button at 2 * at; its jump lands 0.1 from the frog's place toward it.
+    GuiBoardjumpMarker Board(Act action, string method, Vector3 at) {
         var m = Make<GuiBoardjumpMarker>(action.ToString());
         m.gameObject.AddComponent<BoxCollider>();
-        m.transform.position = new Vector3(10 * ++boards, 0, 20);
-        (m.doNotCheckClosestMarker, m.once, m.time, m.action, m.myGuiBoard, m.notifyTarget, m.methodName) = (true, false, 1, action, board, net.gameObject, method);
+        m.transform.position = at * 2;
+        (m.pointToJump = Host.NewChild(m.gameObject, "stand").transform).position = at.normalized * 0.1f;
+        (m.doNotCheckClosestMarker, m.once, m.time, m.moveType, m.action, m.myGuiBoard, m.notifyTarget, m.methodName) = (true, false, 1, 1, action, board, net.gameObject, method);
         return m;
     }
 
@@ -102,16 +96,16 @@ public class MultiplayerTests : SceneTest {
     goTo2dWindow Countdown(goTo2dWindow.type type) {
         var w = Make<goTo2dWindow>(type.ToString());
         (w.textTimer, w.time, w.changeType, w.gui2d, w.frog) = (w.gameObject.AddComponent<TextMesh>(), 3, type, gui2d, frog);
-        Off(w.gameObject);
-        return w;
+        Off(w.gameObject); return w;
     }
 
-    // The frog gazes at a board marker until it fires, then lands from its jump.
+    void Turn(Vector3 dir) => frog.rotator.transform.rotation = Quaternion.LookRotation(dir);
+
+    // The frog gazes at a board button until it fires and the jump lands, then looks away.
     void Press(Marker m) {
-        Events.FrogDetectedObject(frog, m);
-        Host.Run(m.time + 0.1f);
-        Events.FinishJump();
-        Host.Step();
+        Turn(m.transform.position - frog.transform.position);
+        Host.Run(m.time + 0.3f);
+        Turn(Vector3.down);
     }
 
     void Tap(Component b) {
@@ -126,11 +120,10 @@ public class MultiplayerTests : SceneTest {
         Host.Step();
     }
 
+    // The frog looks up at the flies while one dies and is eaten.
     void Catch() {
-        var fly = Off(new GameObject("fly")).AddComponent<Fly>();
-        fly.FrogDetected = frog;
-        Events.FlyDeath(fly);
-        Host.Run(0.6f);
+        Turn(Vector3.up);
+        Host.Run(2.5f);
     }
 
     bool Shown(int window) => gui2d.windows[window].activeSelf;
@@ -156,7 +149,7 @@ public class MultiplayerTests : SceneTest {
         Receive("Steady:" + net.gameSession);
         Assert.Equal(Net.State.Steady, net.state);
         Host.Run(3.1f);
-        Assert.True(flyPlane.activeSelf && net.state == Net.State.Go);
+        Assert.True(flies.gameObject.activeSelf && net.state == Net.State.Go);
     }
 
     [Fact]
@@ -182,7 +175,7 @@ public class MultiplayerTests : SceneTest {
         Press(join);
         Host.Run(4.1f);
         Tap(cancel);
-        Assert.True(Shown(0) && frog.newAim == gui2d.jumpBackMarker.transform.position);
+        Assert.True(Shown(0) && frog.newAim == gui2d.jumpBackMarker.pointToJump.position);
         Host.Run(4.1f);
         Assert.True(cam3d.activeSelf && !gui2d.gameObject.activeSelf);
         Press(join);
@@ -214,7 +207,7 @@ public class MultiplayerTests : SceneTest {
     public void PauseLostConnectionAndItsReturn() {
         ServerToGo();
         Receive("Pause:" + net.gameSession);
-        Assert.True(net.state == Net.State.Paused && pause.gameObject.activeSelf && frog.newAim == pause.transform.position);
+        Assert.True(net.state == Net.State.Paused && pause.gameObject.activeSelf && frog.newAim == pause.pointToJump.position);
         Press(ready);
         Receive("Steady:" + net.gameSession);
         Host.Run(3.1f);
@@ -264,11 +257,11 @@ public class MultiplayerTests : SceneTest {
 
     [Fact]
     public void ScoresStopAtMaxScore() {
-        net.role = Net.Role.Server;
+        (net.role, game.maxScore) = (Net.Role.Server, 2);
         game.gameObject.SetActive(true);
-        Host.Step();
-        for (int i = 0; i < 4; i++) Catch();
-        Assert.Equal(new[] { "hit:1", "hit:2", "hit:3" }, bt.Sent.Where(m => m.StartsWith("hit")));
-        Assert.True(game.myScore == 3 && Lit(score.leftFlyes) == 3);
+        flies.gameObject.SetActive(true);
+        for (int i = 0; i < 3; i++) Catch();
+        Assert.Equal(new[] { "hit:1", "hit:2" }, bt.Sent.Where(m => m.StartsWith("hit")));
+        Assert.True(game.myScore == 2 && Lit(score.leftFlyes) == 2 && inventory.flyCounts[1] == 3);
     }
 }
