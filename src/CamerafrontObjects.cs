@@ -216,6 +216,7 @@ public class CamerafrontObjects : MonoBehaviour {
                 {
                     mw.Off = true;
                 }
+                mw.gameObject.SetActive(!mw.Off);
             }
         }
 
