@@ -39,10 +39,6 @@ public class Fly : Unit {
         if (_CheckDeath) {
             CheckDeath();
         }
-        //the behaviour has ended: pick the next one
-        if (_CheckDeath && currentBehaviour != null && !currentBehaviour.enabled) {
-            ChangeBehaviour();
-        }
     }
 
     //0 when the frog has just caught the fly, 1 when it dies
@@ -54,7 +50,7 @@ public class Fly : Unit {
     }
 
     //next point and behaviour by the fly type
-    public void ChangeBehaviour() {
+    public override void ChangeBehaviour() {
         _CheckDeath = true;
         SetNewPoint();
         UnitsBehaviour behaviour = ChooseBehaviour();
@@ -149,6 +145,7 @@ public class Fly : Unit {
         foreach (UnitsBehaviour b in GetComponents<UnitsBehaviour>()) {
             b.enabled = false;
         }
+        currentBehaviour = null;
         if (_flyAnimal == flyAnimal.fish) {
             if (Events.FishDeath != null) {
                 Events.FishDeath(this);

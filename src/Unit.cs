@@ -64,7 +64,14 @@ public class Unit : BaseOject {
         this.AfterStart();
     }
     private void Update() {
+        //the behaviour has ended: pick the next one (also for a bad fly, whose AfterUpdate is empty)
+        if (currentBehaviour != null && !currentBehaviour.enabled) {
+            ChangeBehaviour();
+        }
         this.AfterUpdate();
+    }
+
+    public virtual void ChangeBehaviour() {
     }
 
     protected virtual void AfterStart() {
