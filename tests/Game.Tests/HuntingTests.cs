@@ -156,5 +156,98 @@ namespace Game.Tests {
             Host.Run(0.6f);
             Assert.Equal(new[] { 0, 1 }, inventory.flyCounts);
         }
+
+        // A swarm as a level holds it: its paths (Trajectory) in the scene, a fly prefab (and a bad
+        // fly) with their behaviours, heaps 0.1-0.2 from it, flies 0.02-0.05 from their heap.
+        static Sworm Swarm(Vector3 at, int badFlies, bool onlyBigDistance = false) {
+            var paths = Make<Trajectory>("paths");
+            foreach (var f in typeof(Trajectory).GetFields())
+                if (f.FieldType == typeof(AnimationCurve)) f.SetValue(paths, new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.5f, 0.5f), new Keyframe(1, 0)));
+            var fly = Host.NewPrefab("fly");
+            var f1 = fly.AddComponent<Fly>();
+            (f1.subtype, f1.speed) = (1, onlyBigDistance ? 1 : 0.2f);
+            fly.AddComponent<SphereCollider>().radius = 0.05f;
+            fly.AddComponent<AudioSource>().enabled = false;
+            if (!onlyBigDistance) fly.AddComponent<FlyBySinBehaviour>();
+            fly.AddComponent<FlyBigDistanceBehaviour>();
+            if (!onlyBigDistance) fly.AddComponent<FlyByLine>();
+            var bad = Host.NewPrefab("bad");
+            bad.AddComponent<BadFly>().speed = 0.3f;
+            bad.AddComponent<SphereCollider>().radius = 0.05f;
+            bad.AddComponent<FlyBigDistanceBehaviour>();
+            var swarm = new GameObject("swarm").AddComponent<Sworm>();
+            swarm.transform.position = at;
+            (swarm.unit, swarm.badUnit, swarm.badFlyCounts) = (new() { fly }, bad, badFlies);
+            (swarm.minMaxBigSphere, swarm.minMaxSmallSphere) = (new Vector2(0.1f, 0.2f), new Vector2(0.02f, 0.05f));
+            (swarm.minUnitsCount, swarm.unitsCountInTheHeap, swarm.heapsTimeToChangePlace) = (2, new Vector2(2, 2), new Vector2(1, 1));
+            swarm.hight = new AnimationCurve(new Keyframe(0, 0));
+            return swarm;
+        }
+
+        Fly[] Flies(Sworm swarm) => swarm.GetComponentsInChildren<Fly>();
+
+        [Fact]
+        public void BadFliesOfASwarmBesideTheFrogComeBeforeItsEyesOnlyWhileItLooksUp() {
+            Level();
+            var swarm = Swarm(Vector3.zero, 2);
+            swarm.minUnitsCount = 0;
+            float Ahead(BadFly bad) => Vector3.Dot(bad.transform.position, frog.transform.forward);
+            frog.rotator.transform.rotation = Quaternion.Euler(-30, 0, 0);
+            Host.Run(4f);
+            var bad = swarm.GetComponentsInChildren<BadFly>();
+            Assert.Equal(2, bad.Length);
+            Assert.All(bad, b => Assert.InRange(Ahead(b), 0.2f, 0.4f));
+            Assert.IsType<BadFly>(frog.unitIDetected);
+
+            // Looking down behind, the heap stays where it was; looking up there, it follows.
+            frog.rotator.transform.rotation = Quaternion.Euler(30, 180, 0);
+            Host.Run(4f);
+            Assert.All(bad, b => Assert.InRange(Ahead(b), -1, -0.1f));
+            frog.rotator.transform.rotation = Quaternion.Euler(-30, 180, 0);
+            Host.Run(4f);
+            Assert.All(bad, b => Assert.InRange(Ahead(b), 0.2f, 0.4f));
+        }
+
+        [Fact]
+        public void SwarmFlyIsHuntedUnderAnAimThatGrowsWithFocusAndEaten() {
+            Level();
+            var aimPrefab = Host.NewPrefab("aim");
+            var aim = aimPrefab.AddComponent<Aim>();
+            (aim.flyAim, aim.fishAim) = (Host.NewChild(aimPrefab, "fly aim"), Host.NewChild(aimPrefab, "fish aim"));
+            aim.flyAim.AddComponent<MeshRenderer>();
+            aim.fishAim.AddComponent<MeshRenderer>();
+            (aim.distanseToVirtualPlane, aim.minSacle, aim.normalScale) = (1, Vector3.one * 0.2f, Vector3.one);
+            var front = Make<CamerafrontObjects>("front");
+            (front.exploreStateShow, front.hunterStateShow, front.hunterStateShowUnderWater) = (new(), new(), new());
+            (front.aim, front.aimRadius) = (aim, Make<AimRadius>("radius"));
+            var swarm = Swarm(new Vector3(0, 0, 1.5f), 0);
+            var pool = Make<UnitPool>("pool");
+            pool.sworms = new() { swarm };
+            Look(180);
+            Host.Run(1.5f);
+            Assert.Equal(2, Flies(swarm).Length);
+            Assert.Null(frog.unitIDetected);
+
+            Look(0);
+            Host.Run(1f);
+            Fly held = (Fly)frog.unitIDetected;
+            Assert.Equal(swarm, held.sworm);
+            aim = Object.FindObjectOfType<Aim>();
+            Assert.True(aim.flyAim.activeSelf && aim.flyAim.GetComponent<Renderer>().enabled);
+            Assert.False(aim.fishAim.activeSelf);
+            Assert.InRange(aim.flyAim.transform.localScale.x, 0.55f, 0.65f);
+            Vector3 eye = frog.rotator.transform.position;
+            Assert.InRange(Vector3.Angle(aim.transform.position - eye, held.transform.position - eye), 0, 1);
+            Assert.InRange(front.aimRadius.transform.localScale.x * Vector3.Distance(held.transform.position, front.aimRadius.transform.position), 0.0098f, 0.0102f);
+
+            Host.Run(1.1f);
+            Assert.Equal(new[] { 0, 1 }, inventory.flyCounts);
+            Assert.False(aim.flyAim.GetComponent<Renderer>().enabled);
+            Host.Run(0.3f);
+            Assert.Equal(held.gameObject, frog.fakeFly);
+
+            pool.makeUnit(swarm.unit[0]);
+            Assert.StartsWith("fly(Clone)_", Assert.Single(pool.poolObjects).name);
+        }
     }
 }
