@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -187,28 +188,6 @@ namespace Game.Tests {
         Fly[] Flies(Sworm swarm) => swarm.GetComponentsInChildren<Fly>();
 
         [Fact]
-        public void BadFliesOfASwarmBesideTheFrogComeBeforeItsEyesOnlyWhileItLooksUp() {
-            Level();
-            var swarm = Swarm(Vector3.zero, 2);
-            swarm.minUnitsCount = 0;
-            float Ahead(BadFly bad) => Vector3.Dot(bad.transform.position, frog.transform.forward);
-            frog.rotator.transform.rotation = Quaternion.Euler(-30, 0, 0);
-            Host.Run(4f);
-            var bad = swarm.GetComponentsInChildren<BadFly>();
-            Assert.Equal(2, bad.Length);
-            Assert.All(bad, b => Assert.InRange(Ahead(b), 0.2f, 0.4f));
-            Assert.IsType<BadFly>(frog.unitIDetected);
-
-            // Looking down behind, the heap stays where it was; looking up there, it follows.
-            frog.rotator.transform.rotation = Quaternion.Euler(30, 180, 0);
-            Host.Run(4f);
-            Assert.All(bad, b => Assert.InRange(Ahead(b), -1, -0.1f));
-            frog.rotator.transform.rotation = Quaternion.Euler(-30, 180, 0);
-            Host.Run(4f);
-            Assert.All(bad, b => Assert.InRange(Ahead(b), 0.2f, 0.4f));
-        }
-
-        [Fact]
         public void SwarmFlyIsHuntedUnderAnAimThatGrowsWithFocusAndEaten() {
             Level();
             var aimPrefab = Host.NewPrefab("aim");
@@ -248,6 +227,68 @@ namespace Game.Tests {
 
             pool.makeUnit(swarm.unit[0]);
             Assert.StartsWith("fly(Clone)_", Assert.Single(pool.poolObjects).name);
+        }
+
+        [Fact]
+        public void BadFliesOfASwarmBesideTheFrogComeBeforeItsEyesOnlyWhileItLooksUp() {
+            Level();
+            var swarm = Swarm(Vector3.zero, 2);
+            swarm.minUnitsCount = 0;
+            float Ahead(BadFly bad) => Vector3.Dot(bad.transform.position, frog.transform.forward);
+            frog.rotator.transform.rotation = Quaternion.Euler(-30, 0, 0);
+            Host.Run(4f);
+            var bad = swarm.GetComponentsInChildren<BadFly>();
+            Assert.Equal(2, bad.Length);
+            Assert.All(bad, b => Assert.InRange(Ahead(b), 0.2f, 0.4f));
+            Assert.IsType<BadFly>(frog.unitIDetected);
+
+            // Looking down behind, the heap stays where it was; looking up there, it follows.
+            frog.rotator.transform.rotation = Quaternion.Euler(30, 180, 0);
+            Host.Run(4f);
+            Assert.All(bad, b => Assert.InRange(Ahead(b), -1, -0.1f));
+            frog.rotator.transform.rotation = Quaternion.Euler(-30, 180, 0);
+            Host.Run(4f);
+            Assert.All(bad, b => Assert.InRange(Ahead(b), 0.2f, 0.4f));
+        }
+
+        [Fact]
+        public void SwarmAddsAHeapASecondUpToItsMinimumAndItsFliesFlyBentOutwardBetweenHeapPoints() {
+            Level();
+            var at = new Vector3(3, 1, 3);
+            var swarm = Swarm(at, 1, onlyBigDistance: true);
+            // Heaps on the circle of radius 1 round the swarm, their flies right at the heap's point.
+            (swarm.minMaxBigSphere, swarm.minMaxSmallSphere, swarm.minUnitsCount, swarm.unitsCountInTheHeap) = (Vector2.one, Vector2.zero, 5, new Vector2(3, 3));
+            Host.Run(1.5f);
+            Assert.Equal(4, Flies(swarm).Length);
+            float far = 0;
+            for (float end = Time.time + 8; Time.time < end; Host.Step())
+                foreach (Fly f in Flies(swarm)) far = Mathf.Max(far, Vector3.Distance(f.transform.position, at));
+            Assert.Equal(7, Flies(swarm).Length);
+            // Only the first fly of each heap keeps its sound, on.
+            Assert.Equal(new[] { true, true }, swarm.GetComponentsInChildren<AudioSource>().Select(a => a.enabled));
+            // From heap point to heap point the flies' paths bend outward from the swarm, not further.
+            Assert.InRange(far, 1.15f, 1.6f);
+        }
+
+        [Fact]
+        public void BonusCreatorSpawnsEachSlotsBonusByItsTimerAndProbabilityInItsRectangle() {
+            var prefabs = new[] { Host.NewPrefab("never"), Host.NewPrefab("bonus") };
+            prefabs[1].AddComponent<Bonus>();
+            var creator = Make<BonusCreator>("bonuses");
+            creator.transform.position = new Vector3(2, 1, 3);
+            (creator.bonusPrefabs, creator.bonusesWork, creator.bonusTimes, creator.bonusProbabilites) = (prefabs, new[] { 1, 0 }, new[] { 1f, 0.5f }, new[] { 1f, 0f });
+            (creator.WHalfDistance, creator.HHalfDistance) = (0.5f, 0.2f);
+            var wrong = Make<BonusCreator>("wrong bonuses");
+            (wrong.bonusPrefabs, wrong.bonusesWork, wrong.bonusTimes, wrong.bonusProbabilites) = (prefabs, new[] { 1 }, new[] { 1f }, new[] { 1f, 1f });
+            Host.Run(3.5f);
+            Assert.Equal(3, creator.transform.childCount);
+            Assert.All(creator.GetComponentsInChildren<Bonus>(), b => {
+                Assert.Equal("Bonus_1", b.name);
+                Vector3 d = b.transform.position - creator.transform.position;
+                Assert.True(Mathf.Abs(d.x) <= 0.5f && d.y == 0 && Mathf.Abs(d.z) <= 0.2f);
+            });
+            Assert.Equal(0, wrong.transform.childCount);
+            Assert.Contains("Bonuses wrong bonuses does not work: not correct settings", Debug.Lines);
         }
     }
 }
