@@ -19,13 +19,6 @@ public class EffectsTests : LevelTest {
 
     static List<T> L<T>(params T[] items) => items.ToList();
 
-    static T Put<T>(Vector3 at) where T : Marker {
-        var marker = Make<T>(typeof(T).Name);
-        marker.transform.position = at;
-        marker.gameObject.AddComponent<BoxCollider>().size = Vector3.one * 0.2f;
-        return marker;
-    }
-
     [Fact]
     public void RadialTimerFillsWhileGazedEmptiesWhenLookedAwayAndGoesWithItsMarker() {
         Level();

@@ -18,21 +18,12 @@ namespace Game.Tests {
             Level();
             inventory.flyScoreCoef = new float[] { 50, 50 };
             inventory.scoreToStar = 100;
-            end = Put<LevelChangeMarker>(Vector3.back * 2);
+            end = Put<LevelChangeMarker>(Vector3.back * 2, 0.5f);
             end.goToStage = Stage.MainMenuScene;
         }
 
         void Scene(string name, Action extra = null) {
             Host.RegisterScene(name, () => { Controllers(); extra?.Invoke(); });
-        }
-
-        /// <summary>A marker of half a second's gaze.</summary>
-        static T Put<T>(Vector3 at) where T : Marker {
-            var m = Make<T>(typeof(T).Name);
-            m.transform.position = at;
-            m.gameObject.AddComponent<BoxCollider>().size = Vector3.one * 0.2f;
-            m.time = 0.5f;
-            return m;
         }
 
         /// <summary>The frog turns its head to the marker until it fires.</summary>
@@ -54,7 +45,7 @@ namespace Game.Tests {
         }
 
         CollectionItem Item(int id, int group) {
-            var c = Put<CollectionItem>(Vector3.right * 2);
+            var c = Put<CollectionItem>(Vector3.right * 2, 0.5f);
             c.rewardId = id;
             c.rewardName = "shell " + id;
             c.collectionGroup = group;
@@ -70,7 +61,7 @@ namespace Game.Tests {
             }).ToArray();
             // Levels 3 and 4 to the sides, 1 and 2 above the gaze.
             return Enumerable.Range(1, 4).Select(id => {
-                var m = Put<LevelChangeMainMenuMarker>(id == 3 ? Vector3.left * 2 : id == 4 ? Vector3.right * 2 : Vector3.up * 5);
+                var m = Put<LevelChangeMainMenuMarker>(id == 3 ? Vector3.left * 2 : id == 4 ? Vector3.right * 2 : Vector3.up * 5, 0.5f);
                 m.levelId = id;
                 m.goToStage = Stage.Stage3;
                 m.inventory = inventory;
@@ -150,13 +141,13 @@ namespace Game.Tests {
             }
             var s5 = Stage<State>("s5", null);
             var s4 = Stage<TimeState>("s4", s5);
-            var done = Put<MarkerStateComplete>(Vector3.left * 2);
+            var done = Put<MarkerStateComplete>(Vector3.left * 2, 0.5f);
             done.transform.parent = s4.transform;
             done.stateOff = s4;
             var s3 = Stage<TimeState>("s3", s4);
             s3.time = 1;
             var s2 = Stage<StateMarkerDetected>("Checkpoint2", s3);
-            s2.markerDetected = Put<Marker>(Vector3.right * 2);
+            s2.markerDetected = Put<Marker>(Vector3.right * 2, 0.5f);
             var s1 = Stage<FlyCountState>("s1", s2);
             s1.flyCountEated = 2;
             s1.gameObject.SetActive(true);
@@ -194,7 +185,7 @@ namespace Game.Tests {
             Scene("Stage2", () => {
                 inventory.flowController.timeMode = true;
                 inventory.flowController.timerToDeath = 3;
-                bonus = Put<BonusTimeMarker>(Vector3.right * 2);
+                bonus = Put<BonusTimeMarker>(Vector3.right * 2, 0.5f);
                 bonus.bonusTime = 5;
                 left = Clock(GuiStructures.GuiTime.type.timeToEnd);
                 total = Clock(GuiStructures.GuiTime.type.timeTotal);

@@ -73,22 +73,13 @@ namespace Game.Tests {
             for (int i = 0; i < flies; i++) Events.FlyDeath(fly);
         }
 
-        /// <summary>A marker of half a second's gaze at that point.</summary>
-        static T Put<T>(Vector3 at) where T : Marker {
-            var marker = Make<T>(typeof(T).Name);
-            marker.transform.position = at;
-            marker.gameObject.AddComponent<BoxCollider>().size = Vector3.one * 0.2f;
-            marker.time = 0.5f;
-            return marker;
-        }
-
         [Fact]
         public void LevelEndWindowShowsTheInventorysCountsAndTotal() {
             Level();
             // In the gaze, one behind the other: a fish, two flies and a bonus.
             Plane(new Vector3(0, 0, 1), Fly.flyAnimal.fish);
             Plane(new Vector3(0, 0, 2), flies: 2);
-            Put<Bonus>(new Vector3(0, 0, 2.7f)).showlabel = "Bonus!";
+            Put<Bonus>(new Vector3(0, 0, 2.7f), 0.5f).showlabel = "Bonus!";
             Host.Run(9f);
 
             Show(ShowGuiObject.guiElements.totalBigResults, 3);
@@ -153,10 +144,10 @@ namespace Game.Tests {
         [Fact]
         public void ABonusLabelShowsItsLabelAndACollectionLabelTheCollectionsName() {
             Level();
-            var item = Put<CollectionItem>(new Vector3(-0.3f, 0, 2));
+            var item = Put<CollectionItem>(new Vector3(-0.3f, 0, 2), 0.5f);
             item.rewardId = 7;
             item.rewardName = "Golden shell";
-            Put<Bonus>(new Vector3(0.3f, 0, 2)).showlabel = "Bonus!";
+            Put<Bonus>(new Vector3(0.3f, 0, 2), 0.5f).showlabel = "Bonus!";
             Host.Run(0.7f);
 
             var labels = GameObject.FindObjectsOfType<UpSimpleMessage>();

@@ -69,6 +69,16 @@ namespace Game.Tests {
             return plane;
         }
 
+        /// <summary>A marker at that point with a small collider and a renderer, gazed for its time before it fires.</summary>
+        protected static T Put<T>(Vector3 at, float time = 3f) where T : Marker {
+            var marker = Make<T>(typeof(T).Name);
+            marker.transform.position = at;
+            marker.gameObject.AddComponent<BoxCollider>().size = Vector3.one * 0.2f;
+            marker.gameObject.AddComponent<MeshRenderer>();
+            marker.time = time;
+            return marker;
+        }
+
         protected void Look(float yaw) { frog.rotator.transform.rotation = Quaternion.Euler(0, yaw, 0); }
     }
 

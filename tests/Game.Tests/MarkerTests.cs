@@ -10,14 +10,6 @@ namespace Game.Tests {
             Events.MakeGuiWindow = (t, info) => { };
         }
 
-        static T Put<T>(Vector3 at) where T : Marker {
-            var go = new GameObject(typeof(T).Name);
-            go.transform.position = at;
-            go.AddComponent<BoxCollider>().size = Vector3.one * 0.2f;
-            go.AddComponent<MeshRenderer>();
-            return go.AddComponent<T>();
-        }
-
         static GameObject Off(string name) {
             var go = new GameObject(name);
             go.SetActive(false);
