@@ -11,7 +11,7 @@ using Stage = FlowController.StageNames;
 static class Program {
     static Frog frog;
     static Inventory inventory;
-    static FlyPlane flies;
+    static Sworm swarm;
     static readonly Queue<Marker> targets = new Queue<Marker>();
 
     static void Main() {
@@ -26,6 +26,8 @@ static class Program {
             if (targets.Count > 0 && targets.Peek() == m) targets.Dequeue();
         };
         Events.FinishJump += () => Console.WriteLine("  frog landed at " + frog.allPlayer.transform.position);
+        Events.ActivateNewState += (last, next) => Console.WriteLine("  " + last.name + " done, " + next.name + " begins");
+        Events.MakeGuiWindow += (place, info) => Console.WriteLine("  window: " + info.GetType().Name + ", flies eaten " + inventory.flyEatedStr);
         Events.FrogEatFly += (fly, f) => Console.WriteLine("  frog ate " + fly.name);
 
         Host.LoadScene("StartScene");
@@ -44,8 +46,8 @@ static class Program {
     /// <summary>The player's head: toward the flies while there are any, then toward each marker in turn.</summary>
     static void Look() {
         if (!frog) return;
-        Fly fly = flies ? flies.GetComponentsInChildren<Fly>().FirstOrDefault() : null;
-        Component at = fly && inventory.flyEated < 2 ? fly : targets.Count > 0 ? targets.Peek() : null;
+        Fly fly = swarm ? swarm.GetComponentsInChildren<Fly>().FirstOrDefault(x => x.enabled) : null;
+        Component at = fly && inventory.flyEated < 2 ? fly : targets.Count > 0 && targets.Peek().gameObject.activeInHierarchy ? targets.Peek() : null;
         if (at) frog.rotator.transform.rotation = Quaternion.LookRotation(at.transform.position - frog.transform.position);
     }
 
@@ -87,8 +89,8 @@ static class Program {
         targets.Clear();
     }
 
-    static T Put<T>(string name, Vector3 at) where T : Marker {
-        var go = new GameObject(name);
+    static T Put<T>(string name, Vector3 at, Component stage = null) where T : Marker {
+        var go = stage ? Host.NewChild(stage.gameObject, name) : new GameObject(name);
         go.transform.position = at;
         go.AddComponent<SphereCollider>().radius = 0.2f;
         T marker = go.AddComponent<T>();
@@ -97,10 +99,16 @@ static class Program {
         return marker;
     }
 
-    /// <summary>A level: a fly plane ahead with two flies, a jump marker to the left, and a marker
-    /// that ends the level to the right of where the frog lands.</summary>
+    /// <summary>A level in two stages: a swarm ahead whose flies the frog must eat, then a jump
+    /// marker to the left, a marker that ends the level, and the window of flies eaten.</summary>
     static void Stage1() {
         Player();
+        var gui = new GameObject("gui").AddComponent<GuiController>();
+        gui.inventory = inventory;
+        gui.totalScoreWindow = Host.NewPrefab("flies eaten window");
+        gui.totalScoreWindow.AddComponent<TotalScore>().flyCount = Host.NewChild(gui.totalScoreWindow, "count");
+        gui.totalScoreWindow.GetComponent<TotalScore>().flyCount.AddComponent<TextMesh>();
+
         var fly = Host.NewPrefab("fly");
         Fly f = fly.AddComponent<Fly>();
         f.subtype = 1;
@@ -108,21 +116,31 @@ static class Program {
         fly.AddComponent<SphereCollider>().radius = 0.05f;
         fly.AddComponent<FlyBySinBehaviour>();
         fly.AddComponent<FlyByLine>();
-        flies = new GameObject("fly plane").AddComponent<FlyPlane>();
-        flies.gameObject.AddComponent<BoxCollider>().size = new Vector3(0.3f, 0.3f, 0.1f);
-        flies.transform.position = new Vector3(0, 0, 1.5f);
-        flies.fly = fly;
-        flies.flyCount = 2;
+        swarm = new GameObject("swarm").AddComponent<Sworm>();
+        swarm.transform.position = new Vector3(0, 0, 1.5f);
+        swarm.unit = new List<GameObject> { fly };
+        swarm.minMaxBigSphere = new Vector2(0.1f, 0.2f);
+        swarm.minMaxSmallSphere = new Vector2(0.02f, 0.05f);
+        swarm.minUnitsCount = 2;
+        swarm.unitsCountInTheHeap = new Vector2(2, 2);
+        swarm.heapsTimeToChangePlace = new Vector2(1, 1);
+        swarm.hight = new AnimationCurve(new Keyframe(0, 0));
 
-        MoveMarker jump = Put<MoveMarker>("jump", new Vector3(-2, 0, 0));
+        var hunt = new GameObject("stage: eat two flies").AddComponent<FlyCountState>();
+        hunt.flyCountEated = 2;
+        var way = new GameObject("stage: the way out").AddComponent<State>();
+        hunt.nextState = way;
+        way.gameObject.SetActive(false);
+        MoveMarker jump = Put<MoveMarker>("jump", new Vector3(-2, 0, 0), way);
         jump.moveType = 1;
-        Put<LevelChangeMarker>("level end", new Vector3(0, 0, -2)).goToStage = Stage.MainMenuScene;
+        Put<LevelChangeMarker>("level end", new Vector3(0, 0, -2), way).goToStage = Stage.MainMenuScene;
+        Host.NewChild(way.gameObject, "window place").AddComponent<ShowGuiObject>().element = ShowGuiObject.guiElements.totalResults;
     }
 
     /// <summary>The level map: level 0 (Stage1) opens level 1 (Stage2); a gaze marker for each.</summary>
     static void Menu() {
         Player();
-        flies = null;
+        swarm = null;
         new GameObject("account panel").AddComponent<Assets.SyranexAPI.Scripts.UI.FNUIBase>();
         new GameObject("levels").AddComponent<Levels>().levels = new[] {
             new Levels.Level { id = 0, levelIdThaIWillOpen = 1, state = Levels.levelState.open },
