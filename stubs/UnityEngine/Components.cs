@@ -58,7 +58,6 @@ namespace UnityEngine {
         public static RenderTexture GetTemporary(int width, int height) => new RenderTexture(width, height, 0);
         public static void ReleaseTemporary(RenderTexture t) { }
     }
-    public class Sprite : Object { }
 
     [Serializable]
     public class Material : Object {
@@ -72,7 +71,6 @@ namespace UnityEngine {
         public float GetFloat(string name) => properties.TryGetValue(name, out var v) ? (float)v : 0f;
         public void SetColor(string name, Color value) { properties[name] = value; }
         public Color GetColor(string name) => properties.TryGetValue(name, out var v) ? (Color)v : Color.white;
-        public void SetVector(string name, Vector4 value) { properties[name] = value; }
         public void SetTexture(string name, Texture value) { properties[name] = value; }
         public HideFlags hideFlags;
     }
@@ -97,10 +95,6 @@ namespace UnityEngine {
         public Material[] materials { get => new[] { material }; set => material = value.FirstOrDefault(); }
     }
     public class MeshRenderer : Renderer { }
-    public class LineRenderer : Renderer {
-        public Vector3[] positions = new Vector3[0];
-        public void SetPosition(int index, Vector3 p) { positions[index] = p; }
-    }
 
     [Serializable]
     public class Mesh : Object {
@@ -127,11 +121,6 @@ namespace UnityEngine {
 
     public class GUIText : Behaviour {
         public string text = "";
-        public Color color = Color.white;
-    }
-
-    public class Light : Behaviour {
-        public float intensity = 1f;
         public Color color = Color.white;
     }
 
@@ -208,14 +197,6 @@ namespace UnityEngine {
         public float GetFloat(string name) => Parameters.TryGetValue(name, out var v) ? (float)v : 0f;
         public bool GetBool(string name) => Parameters.TryGetValue(name, out var v) && (bool)v;
         public void Play(string stateName) { lastTrigger = stateName; }
-    }
-
-    public class Animation : Behaviour {
-        public bool isPlaying { get; private set; }
-        public string lastPlayed;
-        public bool Play() { isPlaying = true; return true; }
-        public bool Play(string name) { lastPlayed = name; isPlaying = true; return true; }
-        public void Stop() { isPlaying = false; }
     }
 
     /// <summary>Keeps whether it plays and emits; draws nothing.</summary>

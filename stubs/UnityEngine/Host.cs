@@ -24,7 +24,7 @@ namespace UnityEngine {
         class Invocation {
             public MonoBehaviour target;
             public string method;
-            public float time, repeat;
+            public float time;
         }
 
         /// <summary>Forgets every object, scene builder and timer: a new start of the program.</summary>
@@ -282,8 +282,8 @@ namespace UnityEngine {
                 if (!c.done && c.owner.gameObject.activeInHierarchy && Ready(c)) Advance(c);
         }
 
-        internal static void ScheduleInvoke(MonoBehaviour b, string method, float delay, float repeat) {
-            invocations.Add(new Invocation { target = b, method = method, time = Time.time + delay, repeat = repeat });
+        internal static void ScheduleInvoke(MonoBehaviour b, string method, float delay) {
+            invocations.Add(new Invocation { target = b, method = method, time = Time.time + delay });
         }
         internal static void CancelInvoke(MonoBehaviour b, string method) {
             invocations.RemoveAll(i => i.target == b && (method == null || i.method == method));
@@ -292,7 +292,7 @@ namespace UnityEngine {
 
         static void RunInvokes() {
             foreach (var i in invocations.Where(i => i.time <= Time.time).ToList()) {
-                if (i.repeat > 0) i.time += i.repeat; else invocations.Remove(i);
+                invocations.Remove(i);
                 if (i.target) Invoke(i.target, i.method, null);
             }
         }

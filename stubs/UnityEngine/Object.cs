@@ -117,10 +117,6 @@ namespace UnityEngine {
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
         }
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
-            foreach (Transform t in transform.SelfAndDescendants().ToList())
-                t.gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-        }
 
         public static GameObject Find(string name) => Host.LiveObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
@@ -202,8 +198,7 @@ namespace UnityEngine {
             foreach (var c in coroutines.ToList()) Host.StopCoroutine(c);
         }
 
-        public void Invoke(string methodName, float time) { Host.ScheduleInvoke(this, methodName, time, -1f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Host.ScheduleInvoke(this, methodName, time, repeatRate); }
+        public void Invoke(string methodName, float time) { Host.ScheduleInvoke(this, methodName, time); }
         public void CancelInvoke() { Host.CancelInvoke(this, null); }
         public void CancelInvoke(string methodName) { Host.CancelInvoke(this, methodName); }
         public bool IsInvoking(string methodName) => Host.IsInvoking(this, methodName);

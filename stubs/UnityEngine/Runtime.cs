@@ -113,26 +113,17 @@ namespace UnityEngine {
     public static class Input {
         public static readonly Dictionary<string, float> Axes = new Dictionary<string, float>();
         public static readonly HashSet<int> MouseButtonsDown = new HashSet<int>();
-        public static readonly HashSet<KeyCode> KeysDown = new HashSet<KeyCode>();
         public static Vector3 mousePosition;
         public static float GetAxis(string axisName) => Axes.TryGetValue(axisName, out var v) ? v : 0f;
         public static bool GetMouseButtonDown(int button) => MouseButtonsDown.Contains(button);
         public static bool GetMouseButton(int button) => MouseButtonsDown.Contains(button);
-        public static bool GetKeyDown(KeyCode key) => KeysDown.Contains(key);
-        public static bool GetKey(KeyCode key) => KeysDown.Contains(key);
-        internal static void Reset() { Axes.Clear(); MouseButtonsDown.Clear(); KeysDown.Clear(); mousePosition = Vector3.zero; }
+        internal static void Reset() { Axes.Clear(); MouseButtonsDown.Clear(); mousePosition = Vector3.zero; }
     }
-
-    public enum KeyCode { None, Escape, Space, Return }
 
     public static class Screen {
         public static int width = 1920;
         public static int height = 1080;
         public static int sleepTimeout;
-    }
-
-    public static class SleepTimeout {
-        public const int NeverSleep = -1;
     }
 
     public static class SystemInfo {
@@ -176,9 +167,5 @@ namespace UnityEngine {
                 .Select(x => new RaycastHit { collider = x.c, distance = x.d, point = ray.GetPoint(x.d) }).ToArray();
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity) =>
             RaycastAll(new Ray(origin, direction), maxDistance);
-        public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance = float.PositiveInfinity) {
-            hit = RaycastAll(ray, maxDistance).OrderBy(h => h.distance).FirstOrDefault();
-            return hit.collider != null;
-        }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UI and scene management: Text, Image, InputField, Button keep what the
+// Stand-in for Unity's UI and scene management: Text, Image and InputField keep what the
 // code sets; SceneManager loads scenes through the host's builders.
 using System;
 using System.Collections.Generic;
@@ -12,35 +12,15 @@ namespace UnityEngine.UI {
         public int fontSize = 14;
     }
     public class Image : Graphic {
-        public Sprite sprite;
         public float fillAmount = 1f;
     }
-    public class RawImage : Graphic {
-        public Texture texture;
-    }
-    public class Selectable : Behaviour {
-        public bool interactable = true;
-    }
-    public class Button : Selectable {
-        public ButtonClickedEvent onClick = new ButtonClickedEvent();
-        public class ButtonClickedEvent : Events.UnityEvent { }
-    }
-    public class InputField : Selectable {
+
+    public class InputField : Behaviour {
         public string text = "";
         public Text textComponent;
     }
 }
 
-namespace UnityEngine.Events {
-    public delegate void UnityAction();
-    public class UnityEvent {
-        readonly List<UnityAction> listeners = new List<UnityAction>();
-        public void AddListener(UnityAction a) { listeners.Add(a); }
-        public void RemoveListener(UnityAction a) { listeners.Remove(a); }
-        public void RemoveAllListeners() { listeners.Clear(); }
-        public void Invoke() { foreach (var a in listeners.ToArray()) a(); }
-    }
-}
 
 namespace UnityEngine.SceneManagement {
     public struct Scene {
