@@ -15,7 +15,8 @@ public class Frog : Unit {
     public AudioSource eatSound;
     public AudioSource eatFishSound;
     public GameObject fakeFly;
-    public Vector3 ColliderStartPoint;
+    //the gaze's start offset, turned with the head
+    public Vector3 ColliderStartPoint => transform.rotation * colliderStartCenter;
     [HideInInspector]
     public bool busy;
     [HideInInspector]
@@ -25,7 +26,8 @@ public class Frog : Unit {
     [HideInInspector]
     public BaseOject unitIDetected;
 
-    //the gaze collider's depth as the level starts
+    //the gaze collider's centre and depth as the level starts
+    private Vector3 colliderStartCenter;
     private float colliderStartSize;
     private bool underWater;
 
@@ -43,7 +45,7 @@ public class Frog : Unit {
         //the gaze (the tongue's reach) as the level starts
         BoxCollider gaze = GetComponent<BoxCollider>();
         if (gaze != null) {
-            ColliderStartPoint = gaze.center;
+            colliderStartCenter = gaze.center;
             colliderStartSize = gaze.size.z;
         }
     }
@@ -78,7 +80,7 @@ public class Frog : Unit {
     private void NewTongueSize(float newSize) {
         BoxCollider gaze = GetComponent<BoxCollider>();
         if (gaze != null) {
-            gaze.center = ColliderStartPoint * newSize;
+            gaze.center = colliderStartCenter * newSize;
             gaze.size = new Vector3(gaze.size.x, gaze.size.y, colliderStartSize * newSize);
         }
     }

@@ -125,6 +125,15 @@ namespace Game.Tests {
         }
 
         [Fact]
+        public void FishCaughtToTheSideStrafesBeforeTheFrogsFace() {
+            Level();
+            Look(-90);
+            plane = Plane(new Vector3(-1.5f, 0, 0), Fly.flyAnimal.fish);
+            Host.Run(2.6f);
+            Assert.Equal("50", inventory.fishScoreStr);
+        }
+
+        [Fact]
         public void BadFlyTakesTheFrogFromAFly() {
             Hunt();
             Host.Run(1f);
