@@ -89,6 +89,7 @@ public class TestBezier : UnitsBehaviour
         // Unsubscribe before the path object is destroyed.
         bz.endBezier -= End;
         Destroy(_bezierObject);
+        dist = 0;
         EndBehaviour();
     }
 

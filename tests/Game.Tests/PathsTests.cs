@@ -52,5 +52,10 @@ public class PathsTests : SceneTest {
         Assert.False(move.enabled);
         Assert.InRange(nearMiddle, 0, 0.5f);
         Assert.InRange(Vector3.Distance(new Vector3(0, 20, 0), move.transform.position), 0, 0.5f);
+
+        // The fly takes the next path and flies on.
+        Vector3 end = move.transform.position;
+        Host.Run(4f, 1 / 30f);
+        Assert.InRange(Vector3.Distance(end, move.transform.position), 0.2f, 10f);
     }
 }
