@@ -16,7 +16,7 @@ public class FlowController : Controller {
     public bool timeMode;
     public float timerToDeath;
 
-    //EndOfTime comes every frame once the countdown is out; the level ends on the first
+    //a level ends once, whether by a marker or by EndOfTime, which comes every frame once the countdown is out
     private bool levelEnded;
 
     public override void Init() {
@@ -28,6 +28,8 @@ public class FlowController : Controller {
 
     //leave this scene for the stage: a finished level saves its results first
     private void ChangeStage(StageNames stage, int levelId) {
+        if (levelEnded) return;
+        levelEnded = true;
         // The menu has an Inventory too, for the saved scores; only a level's results are saved.
         if (Application.loadedLevelName != StageNames.MainMenuScene.ToString() && Events.SaveLevelData != null) {
             Events.SaveLevelData();
@@ -50,10 +52,7 @@ public class FlowController : Controller {
 
     //the countdown is out: the level ends and goes back to the menu
     private void EndOfTime() {
-        if (!levelEnded) {
-            levelEnded = true;
-            ChangeStage(StageNames.MainMenuScene, CurrentLevelId);
-        }
+        ChangeStage(StageNames.MainMenuScene, CurrentLevelId);
     }
 
     private void OnDestroy() {

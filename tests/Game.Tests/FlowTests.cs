@@ -207,6 +207,23 @@ namespace Game.Tests {
         }
 
         [Fact]
+        public void ALevelThatEndsByItsMarkerAsTimeRunsOutSavesOnce() {
+            Events.MakeGuiWindow = (t, info) => { };
+            Scene("MainMenuScene");
+            Scene("Stage1", () => {
+                inventory.flowController.timeMode = true;
+                inventory.flowController.timerToDeath = 1.2f;
+            });
+            Host.LoadScene("Stage1");
+            Gaze(Item(201, 2));
+            // In quarter-second frames the marker behind fires in the frame the countdown runs out.
+            Look(180);
+            Host.Run(3f, 0.25f);
+            Assert.Equal("MainMenuScene", Host.ActiveScene);
+            Assert.Equal(1, GlobalStorage.Init.CheckCountInRewardGroup(2));
+        }
+
+        [Fact]
         public void LevelResultIsSavedOnLeavingAndIsThereAfterARestart() {
             Scene("MainMenuScene");
             Scene("Stage1");
