@@ -32,6 +32,7 @@ public class Bezier : MonoBehaviour {
 	private Vector3 myLastPosition;
 	private Vector3 myLastScale;
 	private Quaternion myLastRotation;
+	private bool transformRecorded;
 
 	//Color of the trajectory
 	public Color gizmoColor = Color.green;
@@ -54,11 +55,13 @@ public class Bezier : MonoBehaviour {
 		if(bezierRandom != null) {
 			bezierPoints = bezierRandom.Invoke(count);
 		}
+		RecalculateBezier(false);
 	}
 
 	public void makeBezierByPoints(List<BezierPoint> _bezierPoints) {
 		Loop = false;
 		bezierPoints = _bezierPoints;
+		RecalculateBezier(false);
 	}
 
 	/// <summary>
@@ -158,16 +161,14 @@ public class Bezier : MonoBehaviour {
 	void RecalculateBezier(bool fromOnDrawGizmosSelected) {
 		if(bezierPoints != null) {
 			totalDistance = 0;
-			// A zero vector or identity rotation counts as "not yet recorded" and takes the
-			// current transform.
-			if(myLastPosition == Vector3.zero) {
+			// The first call records the current transform; a zero scale counts as not yet recorded.
+			if(!transformRecorded) {
 				myLastPosition = transform.position;
+				myLastRotation = transform.rotation;
+				transformRecorded = true;
 			}
 			if(myLastScale == Vector3.zero) {
 				myLastScale = transform.localScale;
-			}
-			if(myLastRotation == Quaternion.identity) {
-				myLastRotation = transform.rotation;
 			}
 			bool MatricaHasChange = false;
 			Vector3 PosDelt = new Vector3 (0f, 0f, 0f);
@@ -301,9 +302,9 @@ public class Bezier : MonoBehaviour {
 		try{
 			StreamReader a=new StreamReader(Application.dataPath + "/" + loadBezierName + ".bez");
 			string xml=a.ReadToEnd();
+			a.Close();
 			bezierPoints = XmlUtil.XmlUtility.XmlStr2Obj<List<BezierPoint>>(xml);
 			bezierName = loadBezierName;
-			a.Close();
 		}catch(System.Exception){Debug.Log("No File");}
 
 	}
