@@ -47,7 +47,7 @@ public class FlySplineMove : UnitsBehaviour
         if(meFly.speed > aps)
             aps += accel * Time.deltaTime;
         lastPosition = myTransform.position;
-            // Squared distance, which is compared with distanceSmooth and also limits the step
+            // Squared distance, which is compared with distanceSmooth; its root limits the step
             // length.
             distanceToPoint = Vector3.SqrMagnitude(myTransform.position - bPoint);
         // A new spline point is taken when close enough or when the distance starts growing.
@@ -57,7 +57,7 @@ public class FlySplineMove : UnitsBehaviour
         }
         lastDist = distanceToPoint;
         // The step is clamped so it never passes the target point.
-        myTransform.position += Mathf.Min(aps * Time.deltaTime, distanceToPoint) * myDirrection;
+        myTransform.position += Mathf.Min(aps * Time.deltaTime, Mathf.Sqrt(distanceToPoint)) * myDirrection;
     }
 
     private void makeStep(float ddist, int iter)
@@ -74,7 +74,7 @@ public class FlySplineMove : UnitsBehaviour
             float t = 0;
             aPassProgress = dist / ms.GetCurveLength(0);
             bPoint = ms.InterpCurve3D(0, aPassProgress, ms.normalizedInterp, ref t);
-            distanceToPoint = Vector3.Distance(bPoint, transform.position);
+            distanceToPoint = Vector3.SqrMagnitude(bPoint - transform.position);
             myDirrection = (bPoint - transform.position).normalized;
             // Up to three recursive steps move the target ahead while it lies closer than ddist.
             if (iter < 3)

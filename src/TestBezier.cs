@@ -70,7 +70,7 @@ public class TestBezier : UnitsBehaviour
         // Path distance advances by a tenth of this frame's travel.
         dist += mySpeed * Time.deltaTime / 10;
         bPoint = bz.EvaluateFromDistance(dist);
-        distanceToPoint = Vector3.Distance(bPoint, transform.position);
+        distanceToPoint = Vector3.SqrMagnitude(bPoint - transform.position);
         myDirrection = (bPoint - transform.position).normalized;
         Debug.DrawLine(transform.position, bPoint, Color.red, 10f);
         // Keeps advancing the target while it is closer than ddist; with ddist 0 only one step is

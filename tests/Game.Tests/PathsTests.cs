@@ -58,4 +58,15 @@ public class PathsTests : SceneTest {
         Host.Run(4f, 1 / 30f);
         Assert.InRange(Vector3.Distance(end, move.transform.position), 0.2f, 10f);
     }
+
+    [Fact]
+    public void TestBezierFlyAtRestWithinAWideSmoothingRangeWaitsForItsSpeed() {
+        var path = Host.NewPrefab("path").AddComponent<Bezier>();
+        path.AddPoint();
+        path.AddPoint();
+        var move = Fly<TestBezier>(m => (m.bezierObject, m.distanceSmooth, m.GetComponent<Fly>().speed) = (path.gameObject, 4, 0));
+        move.transform.position = new Vector3(1.5f, 0, 0);
+        Host.Run(1f);
+        Assert.Equal(new Vector3(1.5f, 0, 0), move.transform.position);
+    }
 }
