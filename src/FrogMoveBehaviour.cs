@@ -105,6 +105,8 @@ public class FrogMoveBehaviour : UnitsBehaviour {
 		base.SetStartParametrs(action,timeCoef*distance*timeSpeed,_meUnit);
 
 		noSoundAtMinAtStart = true;
+		wayOfMove = 0;
+		wayOfMoveFuture = 0;
 		dirrectionVector = (pointAim - frog.transform.position).normalized;
 		Debug.DrawLine(pointAim,frog.transform.position,Color.red,10f);
 
@@ -123,7 +125,7 @@ public class FrogMoveBehaviour : UnitsBehaviour {
 	public override void EndBehaviour () {
 		base.EndBehaviour();
 		Events.FinishJump();
-		jumpStartSound.Stop();
+		if(jumpStartSound != null) jumpStartSound.Stop();
 		// Still true only if no frame ran with soundInMin set. In that case the landing sound
 		// plays here instead.
 		if(noSoundAtMinAtStart&&jumpEndSound != null) {

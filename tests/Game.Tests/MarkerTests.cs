@@ -65,8 +65,10 @@ namespace Game.Tests {
             Assert.Equal(3f, Root.position.z, 2);
             Assert.False(frog.iCanEatFly);
 
-            // Back before the marker, it is gazed again and fires again.
+            // Back before the marker, it is gazed again and fires again; a frog with no start sound
+            // lands all the same.
             Root.position = Vector3.zero;
+            frog.GetComponent<FrogMoveBehaviour>().jumpStartSound = null;
             Host.Run(3.1f);
             Assert.InRange(Root.position.z, 0.01f, 2.9f);
             Host.Run(1.5f);
