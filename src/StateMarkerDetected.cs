@@ -37,12 +37,12 @@ public class StateMarkerDetected : State {
             timeFromCheckpoint = Time.time - timeFromLastCheckpoint;
         }
         timeFromLastCheckpoint = Time.time;
-        // The checkpoint number is every digit in the object name. A name without digits gives an
-        // empty string, and int.Parse fails on that.
+        // The checkpoint number is every digit in the object name; a name without digits gives an
+        // empty string.
         string checkpointNumber = Regex.Replace(name, "[^0-9]+", string.Empty);
         string[] data = new string[] {Application.loadedLevelName, checkpointNumber, "", timeFromCheckpoint.ToString()};
         SyranexAPIEvents.Instance.SendCustomEvent (SyranexAPIEvents.EventType.Checkpoint, data, "");
-        SyranexAPIDebug.LogMessage(this, string.Format("Complete: {0}", int.Parse(checkpointNumber)));
+        SyranexAPIDebug.LogMessage(this, string.Format("Complete: {0}", checkpointNumber));
 
         base.Complete ();
     }

@@ -146,7 +146,8 @@ namespace Game.Tests {
             done.stateOff = s4;
             var s3 = Stage<TimeState>("s3", s4);
             s3.time = 1;
-            var s2 = Stage<StateMarkerDetected>("Checkpoint2", s3);
+            // a marker stage whose name holds no number
+            var s2 = Stage<StateMarkerDetected>("Checkpoint", s3);
             s2.markerDetected = Put<Marker>(Vector3.right * 2, 0.5f);
             var s1 = Stage<FlyCountState>("s1", s2);
             s1.flyCountEated = 2;
