@@ -75,10 +75,11 @@ public class Sworm : MonoBehaviour {
             }
        
             // Heap ids start again from 1, and Start rebuilds the camera heap and starts new
-            // coroutines.
+            // coroutines in place of the old ones.
             lastHeapIndex = 1;
             heaps = new List<Heap>();
 
+            StopAllCoroutines();
             Start();
         }
     }

@@ -223,7 +223,7 @@ public class UnitsController : Controller {
 		yield return new WaitForSeconds(waitTime);
 
 		//get original saize to frog
-		if (fakeFly) 
+		if (fakeFly && _frog.fakeFly != null) 
 		{
 			_frog.fakeFly.SetActive(false);
 		}
@@ -239,6 +239,7 @@ public class UnitsController : Controller {
 	{
 		Action code = () => {  };
 
+		unit.newAim = newAim;
 		unit.SetCurrentBehaviour(behaviour, code, liveTime);
 	}
 

@@ -134,6 +134,14 @@ namespace Game.Tests {
         }
 
         [Fact]
+        public void FrogWithNoFakeFlyEatsOneFlyAfterAnother() {
+            Hunt(flies: 2);
+            frog.fakeFly = null;
+            Host.Run(5.6f);
+            Assert.Equal(new[] { 0, 2 }, inventory.flyCounts);
+        }
+
+        [Fact]
         public void BadFlyTakesTheFrogFromAFly() {
             Hunt();
             Host.Run(1f);
@@ -287,6 +295,12 @@ namespace Game.Tests {
             Assert.Equal(new[] { true, true }, swarm.GetComponentsInChildren<AudioSource>().Select(a => a.enabled));
             // From heap point to heap point the flies' paths bend outward from the swarm, not further.
             Assert.InRange(far, 1.15f, 1.6f);
+
+            // Remade, the swarm starts again from its bad fly and adds a heap a second, not more.
+            swarm.CanRemakeSwarm();
+            swarm.RemakeSwarm();
+            Host.Run(1.5f);
+            Assert.Equal(4, Flies(swarm).Length);
         }
 
         [Fact]
