@@ -198,12 +198,12 @@ public class MultiplayerConnectionController : MonoBehaviour
             }
             else if(bt.EnableBluetooth()!="SUCCESS")
             {
-                StartCoroutine(WaitEnableNetwork());
+                StartCoroutine("WaitEnableNetwork");
             }
             else if(role == Role.Client)
             {
                 ScanNetwork();
-                StartCoroutine(WaitEnableNetwork());            
+                StartCoroutine("WaitEnableNetwork");            
             }
         }
 #endif

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Sends the local frog's pose every frame, turns opponent messages into the remote frog's moves,
@@ -86,11 +87,11 @@ public class MultiplayerController : MonoBehaviour {
         Bluetooth bt = Bluetooth.Instance();
         // The field order is angle x, angle y, then position x, y, z. ReceiveEvent reads
         // events[1..5] in this same order.
-        bt.Send("upd:" + playerObject.transform.eulerAngles.x.ToString() +
-                    ":" + playerObject.transform.eulerAngles.y.ToString() +
-                    ":" + playerObject.transform.position.x.ToString() +
-                    ":" + playerObject.transform.position.y.ToString() +
-                    ":" + playerObject.transform.position.z.ToString()
+        bt.Send("upd:" + playerObject.transform.eulerAngles.x.ToString(CultureInfo.InvariantCulture) +
+                    ":" + playerObject.transform.eulerAngles.y.ToString(CultureInfo.InvariantCulture) +
+                    ":" + playerObject.transform.position.x.ToString(CultureInfo.InvariantCulture) +
+                    ":" + playerObject.transform.position.y.ToString(CultureInfo.InvariantCulture) +
+                    ":" + playerObject.transform.position.z.ToString(CultureInfo.InvariantCulture)
                );
         if (!playerSpauned)
         {
@@ -134,7 +135,7 @@ public class MultiplayerController : MonoBehaviour {
         switch (events[0])
         {
         case "upd":
-            netPlayerObject.UpdateState(float.Parse(events[1]), float.Parse(events[2]), float.Parse(events[3]), float.Parse(events[4]), float.Parse(events[5]));
+            netPlayerObject.UpdateState(float.Parse(events[1], CultureInfo.InvariantCulture), float.Parse(events[2], CultureInfo.InvariantCulture), float.Parse(events[3], CultureInfo.InvariantCulture), float.Parse(events[4], CultureInfo.InvariantCulture), float.Parse(events[5], CultureInfo.InvariantCulture));
             break;
         case "hit":
             netPlayerObject.TongueAction();

@@ -46,9 +46,9 @@ public class NetPlayerConroller : MonoBehaviour
         // speed is a fraction per frame: 1 snaps to the target, and 0.5 halves the gap each frame.
         transform.position = Vector3.Lerp(transform.position, pos, speed);
         if (body != null)
-            body.transform.eulerAngles = Vector3.Lerp(body.transform.eulerAngles, new Vector3(0, rot.y, 0), speed);
+            body.transform.rotation = Quaternion.Lerp(body.transform.rotation, Quaternion.Euler(0, rot.y, 0), speed);
         if (head != null)
-            head.transform.eulerAngles = Vector3.Lerp(head.transform.eulerAngles, new Vector3(rot.x + AditionalFrogHeadRotation, rot.y, 0), speed);
+            head.transform.rotation = Quaternion.Lerp(head.transform.rotation, Quaternion.Euler(rot.x + AditionalFrogHeadRotation, rot.y, 0), speed);
 	}
     
     public void UpdateState(float aX, float aY, float pX, float pY, float pZ)

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -263,5 +264,25 @@ public class MultiplayerTests : LevelTest {
         for (int i = 0; i < 3; i++) Catch();
         Assert.Equal(new[] { "hit:1", "hit:2" }, bt.Sent.Where(m => m.StartsWith("hit")));
         Assert.True(game.myScore == 2 && Lit(score.leftFlyes) == 2 && inventory.flyCounts[1] == 3);
+    }
+
+    [Fact]
+    public void PosesPassBetweenPhonesOfEitherDecimalMarkAndTheOtherFrogTurnsTheShortWay() {
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try {
+            ServerToGo();
+            Root.position = new Vector3(0.5f, 0, 0);
+            Host.Step();
+            Assert.EndsWith(":0.5:0:0", bt.Sent.Last());
+            Receive("upd:0:350:1.5:0:0");
+            var other = Object.FindObjectOfType<NetPlayerConroller>();
+            Assert.Equal(new Vector3(1.5f, 0, 0), other.transform.position);
+            other.speed = 0.5f;
+            Receive("upd:0:10:1.5:0:0");
+            Assert.InRange(Quaternion.Angle(Quaternion.identity, other.head.transform.rotation), 0, 6);
+        } finally {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 }
