@@ -28,7 +28,7 @@ public class FlyPlane : UnitsMoveController {
             // Flies are spawned before flyRadius is clamped.
             MakeNewUnit();
         }
-        if(flyRadius > width && flyRadius > height){
+        if(flyRadius > width || flyRadius > height){
             // Example: with a width of 3, a height of 6 and a radius of 10, the radius becomes 1.
             flyRadius = Mathf.Min(width, height) / 3;
         }

@@ -35,7 +35,7 @@ public class Fps : MonoBehaviour {
             this.timer += Time.deltaTime;
             // Sums instant fps values scaled by timeScale. While paused, timeScale is 0 and the
             // value reads 0.
-            this.accum += (Time.timeScale / Time.deltaTime);
+            this.accum += (Time.timeScale / Time.unscaledDeltaTime);
             ++frames;
 
         

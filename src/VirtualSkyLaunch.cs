@@ -104,4 +104,12 @@ public class VirtualSkyLaunch : MonoBehaviour {
 		AirpushSDK.AdListenerManager.OnAdCached += AdCached;
 		AirpushSDK.AdListenerManager.OnAdPlaying += AdPlaying;
 	}
+
+	void OnDisable()
+	{
+		AirpushSDK.AdListenerManager.OnAdCompleted -= AdCompleted;
+		AirpushSDK.AdListenerManager.OnErrorOccurred -= AdError;
+		AirpushSDK.AdListenerManager.OnAdCached -= AdCached;
+		AirpushSDK.AdListenerManager.OnAdPlaying -= AdPlaying;
+	}
 }
