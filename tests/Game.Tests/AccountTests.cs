@@ -75,6 +75,24 @@ public class AccountTests : SceneTest {
     }
 
     [Fact]
+    public void FirstRegisterOrAppClickOffersTheStoreThenTheChoiceGoesOn() {
+        (panel.SyranexNetworkRegisterURL, panel.SyranexNetworkAppURL) = ("register", "app");
+        panel.SyranexStoreInstallPanel.SetActive(false);
+        panel.StartPanel();
+        panel.OnRegisterLinkClick();
+        Assert.True(panel.SyranexStoreInstallPanel.activeSelf);
+        panel.OnSyranexStoreCancelButtonClick();
+        Assert.Equal("register", Application.OpenedUrls.Last());
+        panel.OnRegisterLinkClick();
+        Assert.False(panel.SyranexStoreInstallPanel.activeSelf);
+        PlayerPrefs.DeleteKey("SyranexStoreOffered");
+        panel.OnFibNetworkButtonClick();
+        Assert.True(panel.SyranexStoreInstallPanel.activeSelf);
+        panel.OnSyranexStoreContinueButtonClick();
+        Assert.Equal("app", Application.OpenedUrls.Last());
+    }
+
+    [Fact]
     public void StartSceneShowsTheBlockReasonAndTheProgressAndAnalyticsStarts() {
         var ui = Make<SyranexStartSceneUI>("startUI");
         ui.ProgressbarForeground = new GameObject("fill").AddComponent<Image>();

@@ -489,11 +489,12 @@ namespace Assets.SyranexAPI.Scripts.UI
 			syranexStoreOfferOnRegisterClick = true;
 
 			// "SyranexStoreOffered" is absent, 1 (set by StartPanel) or 2. While absent or 1, a
-			// click only moves it to 2 and opens nothing. Later clicks open the registration URL.
+			// click moves it to 2 and shows the store offer. Later clicks open the registration URL.
 			if (!PlayerPrefs.HasKey("SyranexStoreOffered") || PlayerPrefs.GetInt("SyranexStoreOffered") == 1)
 			{
 				Debug.Log("SyranexStoreOffered write Prefs 2");
 				PlayerPrefs.SetInt("SyranexStoreOffered", 2);
+				ShowSyranexStorePanelOffer();
 			}
 
 			else
@@ -505,12 +506,13 @@ namespace Assets.SyranexAPI.Scripts.UI
 
 		public void OnFibNetworkButtonClick()
 		{
-			// Same preference cycle as registration: the first click only records 2, and later
-			// clicks open the companion app.
+			// Same preference cycle as registration: the first click records 2 and shows the store
+			// offer, and later clicks open the companion app.
 			if (!PlayerPrefs.HasKey("SyranexStoreOffered") || PlayerPrefs.GetInt("SyranexStoreOffered") == 1)
 			{
 				Debug.Log("SyranexStoreOffered write Prefs 2");
 				PlayerPrefs.SetInt("SyranexStoreOffered", 2);
+				ShowSyranexStorePanelOffer();
 			}
 
 			else
