@@ -93,6 +93,14 @@ public class AccountTests : SceneTest {
     }
 
     [Fact]
+    public void ThePanelSceneLoadedAgainKeepsOnePanelObject() {
+        Host.RegisterScene("Menu", () => Make<FNUIUserPanel>("menu panel"));
+        for (int i = 0; i < 3; i++) { Host.LoadScene("Menu"); Host.Step(); }
+        Assert.Single(Object.FindObjectsOfType<GameObject>(), g => g.name == "menu panel");
+        Assert.True(FNUIUserPanel.Instance);
+    }
+
+    [Fact]
     public void StartSceneShowsTheBlockReasonAndTheProgressAndAnalyticsStarts() {
         var ui = Make<SyranexStartSceneUI>("startUI");
         ui.ProgressbarForeground = new GameObject("fill").AddComponent<Image>();

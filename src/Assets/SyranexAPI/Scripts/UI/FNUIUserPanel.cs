@@ -52,17 +52,18 @@ namespace Assets.SyranexAPI.Scripts.UI
         {
 			Debug.Log("FNUIUserPanel Awake");
 
-			// The first panel becomes the shared Instance. A later copy removes only its own
-			// component of that type, not its GameObject.
+			// The first panel becomes the shared Instance. A later copy destroys its own
+			// GameObject.
 			if (Instance == null)
 			{
 				Instance = this;
 			}
             else if(Instance != this)
             {
-				Destroy(gameObject.GetComponent(Instance.GetType()));
+				Destroy(gameObject);
 			}
-			// This runs for every copy, so the GameObject survives scene loads.
+			// This runs for every copy, but only the first panel's GameObject survives scene loads;
+			// a later copy's is destroyed at the end of the frame.
 			DontDestroyOnLoad(gameObject);
 			SyranexAPI.Instance.CheckIsApplicationAvailable();
 			
