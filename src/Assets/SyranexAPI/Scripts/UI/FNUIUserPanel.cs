@@ -527,9 +527,9 @@ namespace Assets.SyranexAPI.Scripts.UI
 		{
 			StringBuilder sb = new StringBuilder();
 			string systemInfo = String.Format("Application: {0}\nDevice: {1}\nOperating System: {2}\n", Application.productName, SystemInfo.deviceModel, SystemInfo.operatingSystem);
-			// The system info is appended unescaped. The closing prompt is pre-encoded with %20.
+			// The system info is escaped by MyEscapeURL. The closing prompt is pre-encoded with %20.
 			sb.Append("mailto:support@vrhelpdesk.example?subject=Troubleshooting&body=");
-			sb.Append(systemInfo);
+			sb.Append(MyEscapeURL(systemInfo));
 			sb.Append("Please%20describe%20your%20issue%20here:");
 			Application.OpenURL(sb.ToString());
 		}
