@@ -52,17 +52,18 @@ namespace Assets.SyranexAPI.Scripts.UI
         {
 			Debug.Log("FNUIUserPanel Awake");
 
-			// The first panel becomes the shared Instance. A later copy removes only its own
-			// component of that type, not its GameObject.
+			// The first panel becomes the shared Instance. A later copy destroys its own
+			// GameObject.
 			if (Instance == null)
 			{
 				Instance = this;
 			}
             else if(Instance != this)
             {
-				Destroy(gameObject.GetComponent(Instance.GetType()));
+				Destroy(gameObject);
 			}
-			// This runs for every copy, so the GameObject survives scene loads.
+			// This runs for every copy, but only the first panel's GameObject survives scene loads;
+			// a later copy's is destroyed at the end of the frame.
 			DontDestroyOnLoad(gameObject);
 			SyranexAPI.Instance.CheckIsApplicationAvailable();
 			
@@ -489,11 +490,12 @@ namespace Assets.SyranexAPI.Scripts.UI
 			syranexStoreOfferOnRegisterClick = true;
 
 			// "SyranexStoreOffered" is absent, 1 (set by StartPanel) or 2. While absent or 1, a
-			// click only moves it to 2 and opens nothing. Later clicks open the registration URL.
+			// click moves it to 2 and shows the store offer. Later clicks open the registration URL.
 			if (!PlayerPrefs.HasKey("SyranexStoreOffered") || PlayerPrefs.GetInt("SyranexStoreOffered") == 1)
 			{
 				Debug.Log("SyranexStoreOffered write Prefs 2");
 				PlayerPrefs.SetInt("SyranexStoreOffered", 2);
+				ShowSyranexStorePanelOffer();
 			}
 
 			else
@@ -505,12 +507,13 @@ namespace Assets.SyranexAPI.Scripts.UI
 
 		public void OnFibNetworkButtonClick()
 		{
-			// Same preference cycle as registration: the first click only records 2, and later
-			// clicks open the companion app.
+			// Same preference cycle as registration: the first click records 2 and shows the store
+			// offer, and later clicks open the companion app.
 			if (!PlayerPrefs.HasKey("SyranexStoreOffered") || PlayerPrefs.GetInt("SyranexStoreOffered") == 1)
 			{
 				Debug.Log("SyranexStoreOffered write Prefs 2");
 				PlayerPrefs.SetInt("SyranexStoreOffered", 2);
+				ShowSyranexStorePanelOffer();
 			}
 
 			else
@@ -524,9 +527,9 @@ namespace Assets.SyranexAPI.Scripts.UI
 		{
 			StringBuilder sb = new StringBuilder();
 			string systemInfo = String.Format("Application: {0}\nDevice: {1}\nOperating System: {2}\n", Application.productName, SystemInfo.deviceModel, SystemInfo.operatingSystem);
-			// The system info is appended unescaped. The closing prompt is pre-encoded with %20.
+			// The system info is escaped by MyEscapeURL. The closing prompt is pre-encoded with %20.
 			sb.Append("mailto:support@vrhelpdesk.example?subject=Troubleshooting&body=");
-			sb.Append(systemInfo);
+			sb.Append(MyEscapeURL(systemInfo));
 			sb.Append("Please%20describe%20your%20issue%20here:");
 			Application.OpenURL(sb.ToString());
 		}
