@@ -26,7 +26,7 @@ public class Achievement : MonoBehaviour {
 		
 		if (AchievmentToShow != null)
 		{
-            GameObject go = (GameObject)Instantiate(AchievmentToShow);
+            GameObject go = Instantiate(AchievmentToShow);
             Frog fr = Events.GetPlayer();
 			// The label sits 0.2 behind the frog and 0.07 (0.35 × 0.2) below it, then is parented
 			// so it follows.

@@ -55,7 +55,7 @@ public class BonusCreator : MonoBehaviour {
 	
 	void makeBonus(int n) {
 		// bonusesWork entries index bonusPrefabs and must be below its length.
-		var obj = (GameObject)Instantiate(bonusPrefabs[n]);
+		var obj = Instantiate(bonusPrefabs[n]);
 		obj.name = "Bonus_"+n;
 		obj.transform.parent = transform;
 		obj.transform.position = newPosition();

@@ -117,7 +117,7 @@ public class CamerafrontObjects : MonoBehaviour {
         if(aim != null)
         {
             // A copy of the aim prefab is driven here; the assigned aim itself is never updated.
-            GameObject go = (GameObject)Instantiate(aim.gameObject);
+            GameObject go = Instantiate(aim.gameObject);
             _aim = go.GetComponent<Aim>();
         }
         StartCoroutine(checkHunterState());

@@ -29,7 +29,7 @@ public class EffectsController :Controller
 			inWater = !inWater;
 			FindCamera();
 			if( mainCamera != null ){
-                GameObject _WaterInTrans = Instantiate(WaterIn) as GameObject;
+                GameObject _WaterInTrans = Instantiate(WaterIn);
 				_WaterInTrans.transform.position = mainCamera.transform.position + mainCamera.transform.forward * offset;
 				// Parented to the camera so the effect follows the view, starting offset units
 				// ahead of it.
@@ -37,7 +37,7 @@ public class EffectsController :Controller
 
                 // Kept in a field so surfacing can destroy it. Only the latest instance is
                 // tracked.
-                _InWaterAllTime = Instantiate(InWaterAllTime) as GameObject;
+                _InWaterAllTime = Instantiate(InWaterAllTime);
                 _InWaterAllTime.transform.position = mainCamera.transform.position + mainCamera.transform.forward * offset;
                 _InWaterAllTime.transform.parent = mainCamera.transform;
 			}
@@ -50,7 +50,7 @@ public class EffectsController :Controller
 			inWater = !inWater;
 			FindCamera();
 			if( mainCamera!= null ){
-                GameObject _WaterOut = Instantiate(WaterOut) as GameObject;
+                GameObject _WaterOut = Instantiate(WaterOut);
 				_WaterOut.transform.position = mainCamera.transform.position + mainCamera.transform.forward * offset;
 				_WaterOut.transform.parent = mainCamera.transform;
 			}

@@ -55,7 +55,7 @@ public class FlyPlane : UnitsMoveController {
     }
 
     public Fly MakeNewUnit(){
-        GameObject newFly = (GameObject)Instantiate(fly);
+        GameObject newFly = Instantiate(fly);
         newFly.transform.position = NewPoint();
         Fly f = newFly.GetComponent<Fly>();
         f.name += "_" + ((int)(UnityEngine.Random.value * 1000)).ToString();

@@ -123,7 +123,7 @@ public class FlySplineMove : UnitsBehaviour
         stop = false;
         // Each run makes its own spline copy, filled with five random Bezier points when a move
         // controller exists.
-        _splineObject = (GameObject)Instantiate(splineObject);
+        _splineObject = Instantiate(splineObject);
         ms = _splineObject.GetComponent<MegaShape>();
         if (meFly.unitMoveController != null)
         {

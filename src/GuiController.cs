@@ -159,7 +159,7 @@ public class GuiController : Controller {
 	//the window at the place's position and rotation, not under it: a marker hides itself after
 	private GameObject Make(GameObject prefab, Transform place)
 	{
-		return (GameObject)Instantiate(prefab, place.position, place.rotation);
+		return Instantiate(prefab, place.position, place.rotation);
 	}
 
 	private void OnDestroy()

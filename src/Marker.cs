@@ -56,7 +56,7 @@ public class Marker : BaseOject {
 		// Waits 0.1 s so Events handlers can subscribe before the way indicator is registered.
 		yield return new WaitForSeconds(0.1f);
 		if(markerShowWay != null){
-			_markerShowWay = (GameObject)Instantiate(markerShowWay);
+			_markerShowWay = Instantiate(markerShowWay);
 			if(AimToShowWay == null)
 				_markerShowWay.GetComponent<ShowMarkerWay>().IWatch = gameObject;
 			else 

@@ -126,7 +126,7 @@ public class MultiplayerController : MonoBehaviour {
         {
             bool isClient = mtpcc.role == MultiplayerConnectionController.Role.Client;
             Vector3 sapunPos = (isClient ? clientSapunPoint.position : serverSapunPoint.position);
-            GameObject go = (GameObject)GameObject.Instantiate(netPlayerPrefab, sapunPos, new Quaternion());
+            GameObject go = GameObject.Instantiate(netPlayerPrefab, sapunPos, new Quaternion());
             netPlayerObject = go.GetComponent<NetPlayerConroller>();
         }
 
@@ -139,7 +139,7 @@ public class MultiplayerController : MonoBehaviour {
             break;
         case "hit":
             netPlayerObject.TongueAction();
-            GameObject gog = (GameObject)GameObject.Instantiate(minusOne);
+            GameObject gog = GameObject.Instantiate(minusOne);
             gog.transform.position = netPlayerObject.transform.position;
             
             playerScore = int.Parse(events[1]);

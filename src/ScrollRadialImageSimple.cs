@@ -31,7 +31,7 @@ public class ScrollRadialImageSimple : MonoBehaviour {
 
     void Start(){
         _lastRange = range;
-        MeshFilter filter = (MeshFilter) gameObject.GetComponent("MeshFilter");
+        MeshFilter filter = gameObject.GetComponent<MeshFilter>();
         viewedModel = filter.mesh;
         changeMesh();
     }

@@ -183,7 +183,7 @@ public class Sworm : MonoBehaviour {
 
 
     protected Unit MakeNewUnit(GameObject _unit){
-        GameObject newUnit = (GameObject)Instantiate(_unit);
+        GameObject newUnit = Instantiate(_unit);
         newUnit.transform.parent = transform;
         Unit f = newUnit.GetComponent<Unit>();
         f.name += "_" + ((int)(UnityEngine.Random.value * 1000)).ToString();

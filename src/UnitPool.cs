@@ -25,7 +25,7 @@ public class UnitPool : MonoBehaviour {
 
 
     public void makeUnit(GameObject unit){
-        GameObject newFly = (GameObject)Instantiate(unit);
+        GameObject newFly = Instantiate(unit);
         Fly f = newFly.GetComponent<Fly>();
         f.name += "_" + ((int)(UnityEngine.Random.value * 1000)).ToString();
         if(poolObjects == null)

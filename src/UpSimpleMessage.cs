@@ -28,7 +28,7 @@ public class UpSimpleMessage : UpItem {
 
 		// This multiplies the current scale, so repeated calls compound: a scaleCoef of 2 on scale
 		// 1 gives 2, then 4.
-		transform.localScale = transform.localScale * (float)tempItems.scaleCoef;
+		transform.localScale = transform.localScale * tempItems.scaleCoef;
 						
 	}
 }
