@@ -290,8 +290,7 @@ public class Bezier : MonoBehaviour {
 		if(bezierPoints != null) {
 			StreamWriter a=new StreamWriter(Application.dataPath +"/" + bezierName + ".bez");
 			Debug.Log ("Save at " + Application.dataPath + bezierName + ".bz");
-			string xml= XmlUtil.XmlUtility.Obj2XmlStr(bezierPoints);
-			a.Write(xml);
+			a.Write(XmlUtil.XmlUtility.Obj2XmlStr(bezierPoints));
 			a.Close();
 		}
 	}

@@ -42,10 +42,9 @@ public class BonusCreator : MonoBehaviour {
 				// per bonusTimes period.
 				if(bonusTimers[i]>bonusTimes[i]) {
 					bonusTimers[i] = 0f;
-					float p = Random.value;
 					// Random.value is in [0,1], so a probability of 1 almost always spawns and 0
 					// never does.
-					if(p<bonusProbabilites[i]) {
+					if(Random.value<bonusProbabilites[i]) {
 						makeBonus(bonusesWork[i]);
 					}
 				}

@@ -64,8 +64,7 @@ public class CameraEffectController : Controller {
 			// An entering zone can only narrow the view below its current angle, and the angle is
 			// capped at fovMax (90).
 			if( this.currentFov > _fov ){
-				_fov = Mathf.Min(fovMax, _fov);
-				newFov = _fov;
+				newFov = Mathf.Min(fovMax, _fov);
 			}
 		}
 		if(!on){
@@ -73,8 +72,7 @@ public class CameraEffectController : Controller {
 			// On leaving, the passed angle applies only once no zones remain. A zone leaving while
 			// others stay changes nothing.
 			if(FFWAObjects.Count == 0){
-				_fov = Mathf.Min(fovMax, _fov);
-				newFov = _fov;
+				newFov = Mathf.Min(fovMax, _fov);
 			}
 		}
 		// Widening runs at 45 degrees per second and narrowing at 15, so the view opens faster
@@ -133,20 +131,17 @@ public class CameraEffectController : Controller {
 	}
 	
 	void FOV(){
-		bool change = true;
 		if(currentFov < newFov){
 			currentFov = Mathf.Min(newFov, currentFov + fovSpeed*Time.deltaTime);
-			change = true;
 		}else{
 			currentFov = Mathf.Max(newFov, currentFov - fovSpeed*Time.deltaTime);
-			change = true;
 			// Raised on every frame the view sits at its target, not just once, because equal
 			// values also fall into this branch.
 			if(currentFov == newFov) {
 				if(Events.FovEnd != null) Events.FovEnd();
 			}
 		}
-		if(change && allCameras != null){
+		if(allCameras != null){
 			foreach(Camera item in allCameras){
 				item.fieldOfView = currentFov;
 			}

@@ -67,8 +67,6 @@ public class FlyByLine : UnitsBehaviour {
         aps = 0;
         // Throws a warning-level zero-vector look rotation if already at the aim point.
         to = Quaternion.LookRotation(pointAim - myTransform.position);
-        Vector3 pos = transform.position + transform.forward * 10;
-        pos = to * pos;
     }
 
 }

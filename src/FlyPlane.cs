@@ -84,11 +84,10 @@ public class FlyPlane : UnitsMoveController {
             if(i > 0){
                 newKnot = NewCurvePoint(center);
             }
-            Vector3 p = NewCurvePoint(center);
-            newInTangent = p;
+            newInTangent = NewCurvePoint(center);
             // The out-tangent mirrors the in-tangent through the knot, which keeps the spline
             // smooth at each knot.
-            newOutTangent = 2*newKnot - p;
+            newOutTangent = 2*newKnot - newInTangent;
 
             ns.AddKnot(newKnot, newInTangent, newOutTangent);
         }
@@ -103,8 +102,7 @@ public class FlyPlane : UnitsMoveController {
     }
 
     protected override Vector3 NewPointForUnit(Unit fly){
-        Vector3 p = transform.position + width * (UnityEngine.Random.value - 0.5f) * transform.right + height * (UnityEngine.Random.value - 0.5f) * transform.up; 
-        return p;
+        return transform.position + width * (UnityEngine.Random.value - 0.5f) * transform.right + height * (UnityEngine.Random.value - 0.5f) * transform.up; 
     }
 
     protected override Vector3 NewPointForRun(Unit fly){
@@ -120,8 +118,7 @@ public class FlyPlane : UnitsMoveController {
     protected Vector3 NewCenterPoint(Unit unit){
         // Insets the centre by flyRadius on each side so that a circle around it stays within the
         // area.
-        Vector3 p = transform.position + (width - flyRadius * 2) * (UnityEngine.Random.value - 0.5f) * transform.right + (height - flyRadius * 2) * (UnityEngine.Random.value - 0.5f) * transform.up; 
-        return p;
+        return transform.position + (width - flyRadius * 2) * (UnityEngine.Random.value - 0.5f) * transform.right + (height - flyRadius * 2) * (UnityEngine.Random.value - 0.5f) * transform.up; 
     }
 
     protected Vector3 NewCurvePoint(Vector3 center){
@@ -130,13 +127,11 @@ public class FlyPlane : UnitsMoveController {
         // y.
         float y = Mathf.Sqrt(flyRadius*flyRadius - x*x);
         y *= Mathf.Sign(UnityEngine.Random.value - 0.5f);
-        Vector3 p = center + x * transform.right + y * transform.up;
-        return p;
+        return center + x * transform.right + y * transform.up;
     }
 
     protected Vector3 NewPoint(){
-        Vector3 p = transform.position + width * (UnityEngine.Random.value - 0.5f) * transform.right + height * (UnityEngine.Random.value - 0.5f) * transform.up; 
-        return p;
+        return transform.position + width * (UnityEngine.Random.value - 0.5f) * transform.right + height * (UnityEngine.Random.value - 0.5f) * transform.up; 
     }
 
     public void OnDrawGizmosSelected(){

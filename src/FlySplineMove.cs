@@ -93,10 +93,8 @@ public class FlySplineMove : UnitsBehaviour
         // the curve length.
         float f = 0.01f / ms.GetCurveLength(0);
         Vector3 a = ms.InterpCurve3D(0, aPassProgress + f, ms.normalizedInterp);
-        Vector3 dMonitors = rotate;
-        Quaternion monitors = Quaternion.Euler(dMonitors);
-        Vector3 dd = a - bPoint;
-        Quaternion bb = Quaternion.LookRotation(dd);
+        Quaternion monitors = Quaternion.Euler(rotate);
+        Quaternion bb = Quaternion.LookRotation(a - bPoint);
         // The spline object's rotation is applied so the heading follows the spline in world
         // space.
         transform.rotation = Quaternion.Slerp(transform.rotation, ms.transform.rotation * bb * monitors, rotateSpeed);

@@ -26,7 +26,6 @@ public class FlyStraif : UnitsBehaviour
     private void myMoveUpdate()
     {
         lastPosition = myTransform.position;
-        float p = progress;
         Vector3 vv = points[Mathf.Min(nextN, points.Length - 1)];
         // Moves a fixed fraction of the remaining gap per second, 1/timeCoef, so it slows near
         // each point.

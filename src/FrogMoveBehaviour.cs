@@ -81,8 +81,7 @@ public class FrogMoveBehaviour : UnitsBehaviour {
 
 	protected void myRotateUpdate() {
 		// Pitch comes from jumpDownRotate and is added on top of the camera's own Euler angles.
-		float p = progress;
-		frog.rotator.transform.rotation = Quaternion.Euler(new Vector3(jumpDownRotate.Evaluate(p),
+		frog.rotator.transform.rotation = Quaternion.Euler(new Vector3(jumpDownRotate.Evaluate(progress),
 		                                                               0f,
 		                                                               0f) + frog.playerCamera.transform.rotation.eulerAngles);
 	}

@@ -158,8 +158,7 @@ public class Gui3dButton : GuiItem {
 
 		// StartGame runs at once here, so iCanEatFly ends up true right after being set false
 		// above.
-		Action makeAfterCount = StartGame;
-		makeAfterCount();
+		StartGame();
 
 		Debug.Log("ready Action");
 	}
@@ -176,8 +175,7 @@ public class Gui3dButton : GuiItem {
 
 
 		// Only the third entry carries a value; the first two are sent empty.
-		string[] someString = new string[] {string.Empty, string.Empty, "Success"};
-		SyranexAPIEvents.Instance.SendCustomEvent(SyranexAPIEvents.EventType.MultiplayerStart, someString, string.Empty);
+		SyranexAPIEvents.Instance.SendCustomEvent(SyranexAPIEvents.EventType.MultiplayerStart, new string[] {string.Empty, string.Empty, "Success"}, string.Empty);
 	}
 
 	public void PauseAction ()

@@ -194,9 +194,7 @@ public class Inventory : Controller
 	{
 		// TimeSpan prints hh:mm:ss; 75 gives 00:01:15. Callers cast with (int), which truncates
 		// toward zero, so -0.3 becomes 0.
-		TimeSpan t = TimeSpan.FromSeconds(tm);
-		string answer = t.ToString();
-		return answer;
+		return TimeSpan.FromSeconds(tm).ToString();
 	}
 
 	//count rewadrs fo especial collections

@@ -299,7 +299,7 @@ public class MultiplayerConnectionController : MonoBehaviour
 
     IEnumerator WaitGo()
     {
-        GameObject newGo = GameObject.Instantiate(Go321);
+        GameObject.Instantiate(Go321);
         yield return new WaitForSeconds(1.0f);
         yield return new WaitForSeconds(1.0f);
         yield return new WaitForSeconds(1.0f);

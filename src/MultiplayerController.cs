@@ -84,10 +84,9 @@ public class MultiplayerController : MonoBehaviour {
 	// Update is called once per frame
 	void Update () 
     {
-        Bluetooth bt = Bluetooth.Instance();
         // The field order is angle x, angle y, then position x, y, z. ReceiveEvent reads
         // events[1..5] in this same order.
-        bt.Send("upd:" + playerObject.transform.eulerAngles.x.ToString(CultureInfo.InvariantCulture) +
+        Bluetooth.Instance().Send("upd:" + playerObject.transform.eulerAngles.x.ToString(CultureInfo.InvariantCulture) +
                     ":" + playerObject.transform.eulerAngles.y.ToString(CultureInfo.InvariantCulture) +
                     ":" + playerObject.transform.position.x.ToString(CultureInfo.InvariantCulture) +
                     ":" + playerObject.transform.position.y.ToString(CultureInfo.InvariantCulture) +
@@ -130,8 +129,7 @@ public class MultiplayerController : MonoBehaviour {
             netPlayerObject = go.GetComponent<NetPlayerConroller>();
         }
 
-        string upd = readMessage;
-        string[] events = upd.Split(new char[]{':'});
+        string[] events = readMessage.Split(new char[]{':'});
         switch (events[0])
         {
         case "upd":

@@ -115,8 +115,6 @@ public class ScrollRadialImageSimple : MonoBehaviour {
         // Linear blend along one square edge. Angle 90 lies between 45 and 135, which gives part
         // 0.5 and the point (0.5, 0, 0).
         float part = d / diff;
-        Vector3 v = (v2 - v1) * part + v1;
-
-        return v;
+        return (v2 - v1) * part + v1;
     }
 }

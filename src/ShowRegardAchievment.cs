@@ -18,13 +18,12 @@ public class ShowRegardAchievment : GuiItem {
 
 	public void MakeGui (GuiStructures.GuiRegardShow information)
 	{
-	    GuiStructures.GuiRegardShow tempItems = information; 
 		// An empty name clears all three texts so no old reward stays visible. "For Next" is
 		// joined without a space.
-		if (tempItems.name != string.Empty) {
-			rewardName.GetComponent<TextMesh>().text = tempItems.name;
-			rewardDescription.GetComponent<TextMesh>().text = tempItems.description;
-			nextCondition.GetComponent<TextMesh>().text = "For Next" + tempItems.nextCondition;
+		if (information.name != string.Empty) {
+			rewardName.GetComponent<TextMesh>().text = information.name;
+			rewardDescription.GetComponent<TextMesh>().text = information.description;
+			nextCondition.GetComponent<TextMesh>().text = "For Next" + information.nextCondition;
 		}  else {
 			rewardName.GetComponent<TextMesh>().text = string.Empty;
 			rewardDescription.GetComponent<TextMesh>().text = string.Empty;
@@ -42,9 +41,8 @@ public class ShowRegardAchievment : GuiItem {
 			// set.
 			MyReward r = GlobalStorage.Init.getRewardWithId(rewardId);
 			if (r != null) {
-				string tempItems = r.name; 
-				if (tempItems != string.Empty) {
-				rewardName.GetComponent<TextMesh>().text = tempItems;
+				if (r.name != string.Empty) {
+				rewardName.GetComponent<TextMesh>().text = r.name;
 				rewardDescription.GetComponent<TextMesh>().text = r.description;
 				nextCondition.GetComponent<TextMesh>().text = makeConditionMessage(r.nextCondition);
 				}			

@@ -11,11 +11,9 @@ public class ShowRewardCollection : GuiItem {
 
 	public void MakeGui (GuiStructures.GuiSimpleRegardShow information)
 	{
-		GuiStructures.GuiSimpleRegardShow tempItems = information; 
-
 		// The counts text is left as it is here.
-		rewardName.GetComponent<TextMesh>().text = tempItems.name;
-		rewardDescription.GetComponent<TextMesh>().text = tempItems.description;
+		rewardName.GetComponent<TextMesh>().text = information.name;
+		rewardDescription.GetComponent<TextMesh>().text = information.description;
 	}
 
 
@@ -28,9 +26,8 @@ public class ShowRewardCollection : GuiItem {
 
 			MyReward r = GlobalStorage.Init.getRewardWithId(rewardId);
 			if (r != null) {
-				string tempItems = r.name; 
-				if (tempItems != string.Empty) {
-				rewardName.GetComponent<TextMesh>().text = tempItems;
+				if (r.name != string.Empty) {
+				rewardName.GetComponent<TextMesh>().text = r.name;
 				rewardDescription.GetComponent<TextMesh>().text = r.description;
 				counts.GetComponent<TextMesh>().text = r.count.ToString();
 

@@ -214,8 +214,7 @@ public class Sworm : MonoBehaviour {
         // Scaling before normalizing gives a random direction. This is not uniform over the
         // sphere.
         Vector3 point = new Vector3((UnityEngine.Random.value - 0.5f) * 10, (UnityEngine.Random.value - 0.5f) * 10, (UnityEngine.Random.value - 0.5f) * 10).normalized;
-        Vector3 newPoint = point * UnityEngine.Random.Range(minMaxSmallSphere.x, minMaxSmallSphere.y) + heap.point;
-        return newPoint;
+        return point * UnityEngine.Random.Range(minMaxSmallSphere.x, minMaxSmallSphere.y) + heap.point;
     }
 
     protected Vector3 NewPointForUnit(Unit unit){
@@ -223,8 +222,7 @@ public class Sworm : MonoBehaviour {
         Heap h = GetHeapWithId(unit.swormId);
         if(h != null){
             Vector3 point = new Vector3((UnityEngine.Random.value - 0.5f) * 10, (UnityEngine.Random.value - 0.5f) * 10, (UnityEngine.Random.value - 0.5f) * 10).normalized;
-            Vector3 newPoint = point * UnityEngine.Random.Range(minMaxSmallSphere.x, minMaxSmallSphere.y) + (h.point - unit.transform.position) + unit.transform.position;
-            return newPoint;
+            return point * UnityEngine.Random.Range(minMaxSmallSphere.x, minMaxSmallSphere.y) + (h.point - unit.transform.position) + unit.transform.position;
         }
         else{
             return Vector3.zero;
@@ -272,8 +270,7 @@ public class Sworm : MonoBehaviour {
         Vector3 f = Vector3.up * hight.Evaluate(UnityEngine.Random.value);
         // The height curve tilts the direction upward while the distance stays r.
         Vector3 p = (point*r+f).normalized;
-        Vector3 newPoint = transform.position + (p * r) + additionalUp * new Vector3(0,1,0);
-        return newPoint;
+        return transform.position + (p * r) + additionalUp * new Vector3(0,1,0);
     }
 
 }

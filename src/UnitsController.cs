@@ -237,16 +237,13 @@ public class UnitsController : Controller {
 	//check if unit have new behaviour
 	private void SetNewBehaviour(Unit unit, Type behaviour, Vector3 newAim, float liveTime)
 	{
-		Action code = () => {  };
-
 		unit.newAim = newAim;
-		unit.SetCurrentBehaviour(behaviour, code, liveTime);
+		unit.SetCurrentBehaviour(behaviour, () => { }, liveTime);
 	}
 
 	//frog move
 	private void PlayerFrogJump(Vector3 newAim, int type)
 	{
-		Action code = () => { };
 		flowController.player.newAim = newAim;
 		flowController.player.MakeMove(type);
 	}

@@ -30,10 +30,9 @@ public class UpItem : GuiItem {
             myTransform.localScale += scaleDelta * Time.deltaTime;
 
             if (timer > startLoseVisibleTime) {
-                float temp = liveTime - startLoseVisibleTime;
                 // Falls linearly from 1 at startLoseVisibleTime to 0 at liveTime. If the two are
                 // equal, this divides by zero.
-                float coef = (liveTime - timer) / temp;
+                float coef = (liveTime - timer) / (liveTime - startLoseVisibleTime);
                 ChangeInUpdate(coef);
             }
         } else {

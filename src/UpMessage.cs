@@ -22,8 +22,7 @@ public class UpMessage : UpSimpleMessage {
 	// call this after instantiate
 	public void MakeGui (GuiStructures.GuiSimpleString information)
 	{
-		GuiStructures.GuiSimpleString tempItems = information;
 		// "5" is shown as "+5". Unlike the base MakeGui, scaleCoef is not applied.
-		text.GetComponent<TextMesh>().text = "+" + tempItems.simpleString;
+		text.GetComponent<TextMesh>().text = "+" + information.simpleString;
 	}
 }

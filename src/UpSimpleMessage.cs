@@ -23,12 +23,11 @@ public class UpSimpleMessage : UpItem {
 	public void MakeGui (GuiStructures.GuiSimpleString information)
 	{
 
-		GuiStructures.GuiSimpleString tempItems = information;
-		text.GetComponent<TextMesh>().text = tempItems.simpleString;
+		text.GetComponent<TextMesh>().text = information.simpleString;
 
 		// This multiplies the current scale, so repeated calls compound: a scaleCoef of 2 on scale
 		// 1 gives 2, then 4.
-		transform.localScale = transform.localScale * tempItems.scaleCoef;
+		transform.localScale = transform.localScale * information.scaleCoef;
 						
 	}
 }
