@@ -27,11 +27,11 @@ public class Achievement : MonoBehaviour {
 		if (AchievmentToShow != null)
 		{
             GameObject go = Instantiate(AchievmentToShow);
-            Frog fr = Events.GetPlayer();
+            Frog frog = Events.GetPlayer();
 			// The label sits 0.2 behind the frog and 0.07 (0.35 × 0.2) below it, then is parented
 			// so it follows.
-			go.transform.position = fr.transform.position - fr.transform.forward * _distTolabel - fr.transform.up * 0.35f * _distTolabel;
-			go.transform.parent = fr.transform;
+			go.transform.position = frog.transform.position - frog.transform.forward * _distTolabel - frog.transform.up * 0.35f * _distTolabel;
+			go.transform.parent = frog.transform;
 			go.transform.localRotation = Quaternion.Euler(0, 0, 0);
 		}
 	}

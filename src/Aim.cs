@@ -60,10 +60,10 @@ public class Aim : MonoBehaviour {
                 fishAim.GetComponent<Renderer>().enabled = true;
             }
             Vector3 rotate = (myAim.transform.position - rotator.transform.position).normalized;
-            float an = Vector3.Angle(rotate, rotator.transform.forward);
+            float angle = Vector3.Angle(rotate, rotator.transform.forward);
             // The cosine of the angle to the rotator's forward makes the point lie on a plane at
             // that distance. At 60 degrees off-axis the vector is scaled by 0.5.
-            rotate = rotate * distanseToVirtualPlane * Mathf.Cos(an / 180 * Mathf.PI);
+            rotate = rotate * distanseToVirtualPlane * Mathf.Cos(angle / 180 * Mathf.PI);
             aimPoint = rotator.transform.position + rotate;
             transform.forward = rotator.transform.forward;
 

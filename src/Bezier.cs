@@ -170,27 +170,27 @@ public class Bezier : MonoBehaviour {
 			if(myLastScale == Vector3.zero) {
 				myLastScale = transform.localScale;
 			}
-			bool MatricaHasChange = false;
-			Vector3 PosDelt = new Vector3 (0f, 0f, 0f);
-			Vector3 ScaleQ = new Vector3 (1f, 1f, 1f);
+			bool transformChanged = false;
+			Vector3 positionDelta = new Vector3 (0f, 0f, 0f);
+			Vector3 scaleRatio = new Vector3 (1f, 1f, 1f);
 			if(myLastPosition != transform.position) {
-				PosDelt = transform.position - myLastPosition;
-				MatricaHasChange = true;
+				positionDelta = transform.position - myLastPosition;
+				transformChanged = true;
 			}
 
 			if(myLastScale != transform.localScale) {
 				// Scale ratio from the recorded scale to the current one. It also shifts the
 				// points so the first point's P0 stays fixed after scaling.
-				ScaleQ = new Vector3 (transform.localScale.x/myLastScale.x, transform.localScale.y/myLastScale.y, transform.localScale.z/myLastScale.z);
-				PosDelt+= bezierPoints[0].P0 - new Vector3 (bezierPoints[0].P0.x*ScaleQ.x, bezierPoints[0].P0.y*ScaleQ.y, bezierPoints[0].P0.z*ScaleQ.z);
-				MatricaHasChange = true;
+				scaleRatio = new Vector3 (transform.localScale.x/myLastScale.x, transform.localScale.y/myLastScale.y, transform.localScale.z/myLastScale.z);
+				positionDelta+= bezierPoints[0].P0 - new Vector3 (bezierPoints[0].P0.x*scaleRatio.x, bezierPoints[0].P0.y*scaleRatio.y, bezierPoints[0].P0.z*scaleRatio.z);
+				transformChanged = true;
 			}
 
-			if(MatricaHasChange) {								
+			if(transformChanged) {								
 				for(int index = 0; index < bezierPoints.Count; index++) {
-					bezierPoints[index].P0 = PosDelt + new Vector3 (bezierPoints[index].P0.x*ScaleQ.x, bezierPoints[index].P0.y*ScaleQ.y, bezierPoints[index].P0.z*ScaleQ.z);
-					bezierPoints[index].P1 = PosDelt + new Vector3 (bezierPoints[index].P1.x*ScaleQ.x, bezierPoints[index].P1.y*ScaleQ.y, bezierPoints[index].P1.z*ScaleQ.z);
-					bezierPoints[index].P2 = PosDelt + new Vector3 (bezierPoints[index].P2.x*ScaleQ.x, bezierPoints[index].P2.y*ScaleQ.y, bezierPoints[index].P2.z*ScaleQ.z);
+					bezierPoints[index].P0 = positionDelta + new Vector3 (bezierPoints[index].P0.x*scaleRatio.x, bezierPoints[index].P0.y*scaleRatio.y, bezierPoints[index].P0.z*scaleRatio.z);
+					bezierPoints[index].P1 = positionDelta + new Vector3 (bezierPoints[index].P1.x*scaleRatio.x, bezierPoints[index].P1.y*scaleRatio.y, bezierPoints[index].P1.z*scaleRatio.z);
+					bezierPoints[index].P2 = positionDelta + new Vector3 (bezierPoints[index].P2.x*scaleRatio.x, bezierPoints[index].P2.y*scaleRatio.y, bezierPoints[index].P2.z*scaleRatio.z);
 				}		
 			}
 
@@ -288,10 +288,10 @@ public class Bezier : MonoBehaviour {
 	//Save Bezier to File
 	public void SaveBezer() {
 		if(bezierPoints != null) {
-			StreamWriter a=new StreamWriter(Application.dataPath +"/" + bezierName + ".bez");
+			StreamWriter writer=new StreamWriter(Application.dataPath +"/" + bezierName + ".bez");
 			Debug.Log ("Save at " + Application.dataPath + bezierName + ".bz");
-			a.Write(XmlUtil.XmlUtility.Obj2XmlStr(bezierPoints));
-			a.Close();
+			writer.Write(XmlUtil.XmlUtility.Obj2XmlStr(bezierPoints));
+			writer.Close();
 		}
 	}
 
@@ -299,9 +299,9 @@ public class Bezier : MonoBehaviour {
 	public void LoadBezer() {
 		// Any failure is logged as "No File". bezierName changes only after a successful read.
 		try{
-			StreamReader a=new StreamReader(Application.dataPath + "/" + loadBezierName + ".bez");
-			string xml=a.ReadToEnd();
-			a.Close();
+			StreamReader reader=new StreamReader(Application.dataPath + "/" + loadBezierName + ".bez");
+			string xml=reader.ReadToEnd();
+			reader.Close();
 			bezierPoints = XmlUtil.XmlUtility.XmlStr2Obj<List<BezierPoint>>(xml);
 			bezierName = loadBezierName;
 		}catch(System.Exception){Debug.Log("No File");}

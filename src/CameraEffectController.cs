@@ -39,7 +39,7 @@ public class CameraEffectController : Controller {
 	private float newFocus;
 	private float currentFocus;
 
-	private List<FovFieldWithAction> FFWAObjects;
+	private List<FovFieldWithAction> fovFields;
 
 	bool onOffEffects = false;
 
@@ -48,7 +48,7 @@ public class CameraEffectController : Controller {
         Events.FovCoef += SetCurrentFov;
         Events.ChangeWaterNormal += ChangeFogColorNormal;
         Events.ChangeWaterUnder += ChangeFogColorUnderWater;
-        FFWAObjects = new List<FovFieldWithAction>();
+        fovFields = new List<FovFieldWithAction>();
         ChangeFogColorNormal();
     }
 	
@@ -58,9 +58,9 @@ public class CameraEffectController : Controller {
 		this.newFocus = _focus - deltaStartCoef;
 	}
 	
-	void SetCurrentFov(float _fov, FovFieldWithAction ffwa, bool on){
+	void SetCurrentFov(float _fov, FovFieldWithAction fovField, bool on){
 		if(on){
-			if(!FFWAObjects.Contains(ffwa)){ FFWAObjects.Add(ffwa); }
+			if(!fovFields.Contains(fovField)){ fovFields.Add(fovField); }
 			// An entering zone can only narrow the view below its current angle, and the angle is
 			// capped at fovMax (90).
 			if( this.currentFov > _fov ){
@@ -68,10 +68,10 @@ public class CameraEffectController : Controller {
 			}
 		}
 		if(!on){
-			if(FFWAObjects.Contains(ffwa)){ FFWAObjects.Remove(ffwa); }
+			if(fovFields.Contains(fovField)){ fovFields.Remove(fovField); }
 			// On leaving, the passed angle applies only once no zones remain. A zone leaving while
 			// others stay changes nothing.
-			if(FFWAObjects.Count == 0){
+			if(fovFields.Count == 0){
 				newFov = Mathf.Min(fovMax, _fov);
 			}
 		}

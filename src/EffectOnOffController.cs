@@ -97,14 +97,14 @@ public class EffectOnOffController : MonoBehaviour {
 	public List<AnimationControllerItem> AnimationItems;
 	public List<ObjectOnOff> ObjectsOnOff;
 	public bool LoopAllAudios;
-	private int numer;
+	private int audioIndex;
 	public List<AudioOnOff> AudioItem;
 
 	// Use this for initialization
 	void Start () {
 		// Looping needs at least one audio item; with an empty list no coroutine starts.
 		if (LoopAllAudios && AudioItem.Count>0) {
-			StartCoroutine(soundWait(AudioItem [numer].delay));
+			StartCoroutine(soundWait(AudioItem [audioIndex].delay));
 		}
 	}
 
@@ -114,13 +114,13 @@ public class EffectOnOffController : MonoBehaviour {
 	/// </summary>
 	private IEnumerator soundWait(float time) {
 		yield return new WaitForSeconds (time);
-		AudioItem[numer].Start();
-		numer++;
-		if (numer>=AudioItem.Count) {
-			numer = 0;
+		AudioItem[audioIndex].Start();
+		audioIndex++;
+		if (audioIndex>=AudioItem.Count) {
+			audioIndex = 0;
 		}
 		// Each wait starts a new coroutine instead of looping inside this one.
-		StartCoroutine(soundWait(AudioItem [numer].delay));
+		StartCoroutine(soundWait(AudioItem [audioIndex].delay));
 	}
 	
 	// Update is called once per frame

@@ -29,11 +29,11 @@ public class EffectsController :Controller
 			inWater = !inWater;
 			FindCamera();
 			if( mainCamera != null ){
-                GameObject _WaterInTrans = Instantiate(WaterIn);
-				_WaterInTrans.transform.position = mainCamera.transform.position + mainCamera.transform.forward * offset;
+                GameObject waterIn = Instantiate(WaterIn);
+				waterIn.transform.position = mainCamera.transform.position + mainCamera.transform.forward * offset;
 				// Parented to the camera so the effect follows the view, starting offset units
 				// ahead of it.
-				_WaterInTrans.transform.parent = mainCamera.transform;
+				waterIn.transform.parent = mainCamera.transform;
 
                 // Kept in a field so surfacing can destroy it. Only the latest instance is
                 // tracked.
@@ -50,9 +50,9 @@ public class EffectsController :Controller
 			inWater = !inWater;
 			FindCamera();
 			if( mainCamera!= null ){
-                GameObject _WaterOut = Instantiate(WaterOut);
-				_WaterOut.transform.position = mainCamera.transform.position + mainCamera.transform.forward * offset;
-				_WaterOut.transform.parent = mainCamera.transform;
+                GameObject waterOut = Instantiate(WaterOut);
+				waterOut.transform.position = mainCamera.transform.position + mainCamera.transform.forward * offset;
+				waterOut.transform.parent = mainCamera.transform;
 			}
 			if(_InWaterAllTime != null){
 				Destroy(_InWaterAllTime);

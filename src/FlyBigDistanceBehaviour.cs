@@ -21,19 +21,19 @@ public class FlyBigDistanceBehaviour : UnitsBehaviour {
         float p = progress;
         // Steers toward a path point along the start direction, bent sideways by the random curve
         // value times the distance; it moves at speed aps rather than snapping to the point.
-        Vector3 az = (pointStart + startDirrection * distance * p + normal * distance * curve.Evaluate(p) - myTransform.position).normalized;
+        Vector3 direction = (pointStart + startDirrection * distance * p + normal * distance * curve.Evaluate(p) - myTransform.position).normalized;
         // Below minY, a downward heading is mirrored upward so the fly does not sink further.
-        if (myTransform.position.y <= meFly.minY && az.y < 0)
-            az = new Vector3(az.x, -az.y, az.z);
-        myTransform.position += az * Time.deltaTime * aps;
+        if (myTransform.position.y <= meFly.minY && direction.y < 0)
+            direction = new Vector3(direction.x, -direction.y, direction.z);
+        myTransform.position += direction * Time.deltaTime * aps;
     }
 
     private void myRotateUpdate()
     {
-        Vector3 az = myTransform.position - lastPosition;
-        if (myTransform.forward != az.normalized)
+        Vector3 movement = myTransform.position - lastPosition;
+        if (myTransform.forward != movement.normalized)
         {
-            myTransform.forward = Vector3.RotateTowards(myTransform.forward, az.normalized, Time.deltaTime * meFly.rotateSpeed, 0.01f);
+            myTransform.forward = Vector3.RotateTowards(myTransform.forward, movement.normalized, Time.deltaTime * meFly.rotateSpeed, 0.01f);
         }
     }
 

@@ -20,19 +20,19 @@ public class FlyBySinBehaviour : UnitsBehaviour
         float p = progress;
         // A sine with amplitude half the distance. With sinCoef 1.5 the offset goes from 0 to its
         // peak at p = 1/3 and back to -1 times the amplitude at p = 1.
-        Vector3 az = (pointStart + startDirrection * distance * p + normal * distance / 2 * Mathf.Sin(Mathf.PI * p * sinCoef) - myTransform.position).normalized;
-        if (myTransform.position.y <= meFly.minY && az.y < 0)
-            az = new Vector3(az.x, -az.y, az.z);
-        myTransform.position += az * Time.deltaTime * aps;
+        Vector3 direction = (pointStart + startDirrection * distance * p + normal * distance / 2 * Mathf.Sin(Mathf.PI * p * sinCoef) - myTransform.position).normalized;
+        if (myTransform.position.y <= meFly.minY && direction.y < 0)
+            direction = new Vector3(direction.x, -direction.y, direction.z);
+        myTransform.position += direction * Time.deltaTime * aps;
     }
 
     protected void myRotateUpdate()
     {
-        Vector3 az = myTransform.position - lastPosition;
+        Vector3 movement = myTransform.position - lastPosition;
         // Turns under 2 degrees are skipped to avoid jitter.
-        if (myTransform.forward != az.normalized && Vector3.Angle(myTransform.forward, az.normalized) > 2)
+        if (myTransform.forward != movement.normalized && Vector3.Angle(myTransform.forward, movement.normalized) > 2)
         {
-            myTransform.forward = Vector3.RotateTowards(myTransform.forward, az.normalized, Time.deltaTime * meFly.rotateSpeed, 0.1f);
+            myTransform.forward = Vector3.RotateTowards(myTransform.forward, movement.normalized, Time.deltaTime * meFly.rotateSpeed, 0.1f);
         }
     }
 

@@ -91,13 +91,13 @@ public class FlySplineMove : UnitsBehaviour
     {
         // The look direction comes from a point 0.01 units further along the curve, normalised by
         // the curve length.
-        float f = 0.01f / ms.GetCurveLength(0);
-        Vector3 a = ms.InterpCurve3D(0, aPassProgress + f, ms.normalizedInterp);
-        Quaternion monitors = Quaternion.Euler(rotate);
-        Quaternion bb = Quaternion.LookRotation(a - bPoint);
+        float step = 0.01f / ms.GetCurveLength(0);
+        Vector3 ahead = ms.InterpCurve3D(0, aPassProgress + step, ms.normalizedInterp);
+        Quaternion extraRotation = Quaternion.Euler(rotate);
+        Quaternion heading = Quaternion.LookRotation(ahead - bPoint);
         // The spline object's rotation is applied so the heading follows the spline in world
         // space.
-        transform.rotation = Quaternion.Slerp(transform.rotation, ms.transform.rotation * bb * monitors, rotateSpeed);
+        transform.rotation = Quaternion.Slerp(transform.rotation, ms.transform.rotation * heading * extraRotation, rotateSpeed);
     }
 
 

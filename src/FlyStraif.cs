@@ -26,10 +26,10 @@ public class FlyStraif : UnitsBehaviour
     private void myMoveUpdate()
     {
         lastPosition = myTransform.position;
-        Vector3 vv = points[Mathf.Min(nextN, points.Length - 1)];
+        Vector3 nextPoint = points[Mathf.Min(nextN, points.Length - 1)];
         // Moves a fixed fraction of the remaining gap per second, 1/timeCoef, so it slows near
         // each point.
-        myTransform.position += (vv - myTransform.position) * (1f/timeCoef) * Time.deltaTime;
+        myTransform.position += (nextPoint - myTransform.position) * (1f/timeCoef) * Time.deltaTime;
         // If the frog is lost, falls back to the normal fly type.
         if (meFly.FrogDetected == null)
         {
@@ -39,10 +39,10 @@ public class FlyStraif : UnitsBehaviour
 
     private void myMoveRotateToFrog()
     {
-        Vector3 az = -(myTransform.position - lookPoint);
-        if (myTransform.forward != az.normalized && Vector3.Angle(myTransform.forward, az.normalized) > 2)
+        Vector3 toLookPoint = -(myTransform.position - lookPoint);
+        if (myTransform.forward != toLookPoint.normalized && Vector3.Angle(myTransform.forward, toLookPoint.normalized) > 2)
         {
-            myTransform.forward = Vector3.RotateTowards(myTransform.forward, az.normalized, Time.deltaTime * 3 * meFly.rotateSpeed, 0.01f);
+            myTransform.forward = Vector3.RotateTowards(myTransform.forward, toLookPoint.normalized, Time.deltaTime * 3 * meFly.rotateSpeed, 0.01f);
         }
     }
 

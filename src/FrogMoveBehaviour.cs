@@ -50,8 +50,8 @@ public class FrogMoveBehaviour : UnitsBehaviour {
 					if(wayOfMove!=0) {
 						// Sign of the height change since the last frame. -1 followed by 1 marks a
 						// local minimum of the curve.
-						float j = Mathf.Sign(-lastEvalCoef + jumpCurve.Evaluate(x));
-						if(wayOfMove==-1&&j==1&&jumpStartSound != null) {
+						float heightSign = Mathf.Sign(-lastEvalCoef + jumpCurve.Evaluate(x));
+						if(wayOfMove==-1&&heightSign==1&&jumpStartSound != null) {
 							jumpStartSound.time = 0f;
 							jumpStartSound.Play();
 						}
@@ -59,8 +59,8 @@ public class FrogMoveBehaviour : UnitsBehaviour {
 					if(wayOfMoveFuture!=0) {
 						// Same test 0.025 progress ahead, so jumpEndSound starts slightly before
 						// the minimum is reached.
-						float j = Mathf.Sign(-lastEvalCoefFuture + jumpCurve.Evaluate(x+0.025f));
-						if(wayOfMoveFuture==-1&&j==1&&jumpEndSound != null) {
+						float heightSign = Mathf.Sign(-lastEvalCoefFuture + jumpCurve.Evaluate(x+0.025f));
+						if(wayOfMoveFuture==-1&&heightSign==1&&jumpEndSound != null) {
 							jumpEndSound.time = 0f;
 							jumpEndSound.Play();
 						}

@@ -21,7 +21,7 @@ public class Gui2dDevice:Gui2dbutton {
     /// This field hides the inherited Object.name, so it is not the GameObject's name.
     /// </summary>
     public string name;
-    private string _name;
+    private string shownName;
 	public override void makeButtonAction() {
         // noAction blocks repeat connects until SwitchTo3d clears it.
         if (!noAction) {
@@ -35,19 +35,19 @@ public class Gui2dDevice:Gui2dbutton {
 
     public bool noAction;
 
-    public void setNewName(string startParametr) {
-        name = startParametr;
+    public void setNewName(string deviceName) {
+        name = deviceName;
         // Cut to maxLetterCount characters, then to the first line; the full name is kept for
         // connecting.
         if (name.Length > maxLetterCount) {
-            this._name = name.Substring(0, maxLetterCount);
+            this.shownName = name.Substring(0, maxLetterCount);
         }
         else {
-            this._name = this.name;
+            this.shownName = this.name;
         }
 
-        this._name = this._name.Split(new char[] { '\n' })[0];
-        this.tm.text = this._name;
+        this.shownName = this.shownName.Split(new char[] { '\n' })[0];
+        this.tm.text = this.shownName;
     }
 }
 

@@ -72,9 +72,9 @@ public class Gui2dMultiplayer : MonoBehaviour {
         
     }
 
-    public void DeviceButton(string str) {
-        Debug.Log("Device button: "+str);
-        MultiplayerConnectionController.instance.Connect(str);
+    public void DeviceButton(string deviceName) {
+        Debug.Log("Device button: "+deviceName);
+        MultiplayerConnectionController.instance.Connect(deviceName);
     }
 
     public void allButtonsOff() {

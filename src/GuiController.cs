@@ -27,7 +27,7 @@ public class GuiController : Controller {
 
 	#endregion
 
-	#region PublicMethof
+	#region PublicMethods
 
 	public override void Init()
 	{

@@ -153,7 +153,7 @@ public class Inventory : Controller
 	private void incTime()
 	{
 		//save old level timer
-		float temp = levelTimer;
+		float lastLevelTimer = levelTimer;
 
 		//count timer with Time.deltaTime
 		levelTimer += Time.deltaTime;
@@ -176,7 +176,7 @@ public class Inventory : Controller
 		}
 
 		//if second will pass it will happened
-		if ((int)levelTimer != (int)temp)
+		if ((int)levelTimer != (int)lastLevelTimer)
 		{
 			if (Events.sendTimes != null)
 			{
@@ -190,11 +190,11 @@ public class Inventory : Controller
 	}
 
 	//show hours miutes and secondes for player
-	private string makeTimeSpan(int tm)
+	private string makeTimeSpan(int seconds)
 	{
 		// TimeSpan prints hh:mm:ss; 75 gives 00:01:15. Callers cast with (int), which truncates
 		// toward zero, so -0.3 becomes 0.
-		return TimeSpan.FromSeconds(tm).ToString();
+		return TimeSpan.FromSeconds(seconds).ToString();
 	}
 
 	//count rewadrs fo especial collections
@@ -377,16 +377,16 @@ public class Inventory : Controller
 		}
 
 		//count flies score
-		float tempFlySocre = 0;
+		float flyScore = 0;
 		// Each fly subtype is weighted by its own coefficient. Coefs {1, 2} with counts {3, 1}
 		// give 5.
 		for (int i = 0; i < flyScoreCoef.Length; i++)
 		{
-			tempFlySocre += flyScoreCoef[i] * flyCounts[i];
+			flyScore += flyScoreCoef[i] * flyCounts[i];
 		}
 
 		//give total
-		return ((tempFlySocre) + (fishScoreCoef * fishEated) + (bonusScoreCoef * tempBonusesCollect) + (rewardScoreCoef * tempRewardCollect));
+		return ((flyScore) + (fishScoreCoef * fishEated) + (bonusScoreCoef * tempBonusesCollect) + (rewardScoreCoef * tempRewardCollect));
 	}
 
 	//how many stars saved for certein level

@@ -19,11 +19,11 @@ public class LevelChangeMainMenuMarker : LevelChangeMarker {
 	private bool notWork;
 	public GameObject circle;
 
-	private Levels.levelState levst;
+	private Levels.levelState levelState;
 
 	void Start () {
 		notWork = true;
-		StartCoroutine(ienum());
+		StartCoroutine(ShowLevelState());
 	}
 
 	void SetScores() {
@@ -38,14 +38,14 @@ public class LevelChangeMainMenuMarker : LevelChangeMarker {
 		}
 	}
 
-	void ActiveFocus(bool t) {
+	void ActiveFocus(bool on) {
 		if(name!=null&&score!=null){
-			if(levst == Levels.levelState.complete)
-				score.gameObject.SetActive(t);
-			name.gameObject.SetActive(t);
+			if(levelState == Levels.levelState.complete)
+				score.gameObject.SetActive(on);
+			name.gameObject.SetActive(on);
 		}
 		if(circle!=null)
-			circle.SetActive(t);
+			circle.SetActive(on);
 	}
 
 	void ActiveScoresFalse() {
@@ -58,10 +58,10 @@ public class LevelChangeMainMenuMarker : LevelChangeMarker {
 			score.gameObject.SetActive(false);
 	}
 
-	System.Collections.IEnumerator ienum() {
+	System.Collections.IEnumerator ShowLevelState() {
 		yield return new WaitForSeconds(0.1f);
-		levst = Levels.GetState(levelId);
-		if(levst== Levels.levelState.close ) {
+		levelState = Levels.GetState(levelId);
+		if(levelState== Levels.levelState.close ) {
 			notWork = true;
 			close.SetActive(true);
 			open.SetActive(false);
@@ -70,7 +70,7 @@ public class LevelChangeMainMenuMarker : LevelChangeMarker {
 			ActiveScoresFalse();
 			Debug.Log("levst close");
 		}
-		if(levst== Levels.levelState.open || meOpen) {
+		if(levelState== Levels.levelState.open || meOpen) {
 			notWork = true;
 			open.SetActive(true);
 			close.SetActive(false);
@@ -79,7 +79,7 @@ public class LevelChangeMainMenuMarker : LevelChangeMarker {
 			ActiveScoresFalse();
 			Debug.Log("levst open");
 		}
-		if (levst == Levels.levelState.complete) {
+		if (levelState == Levels.levelState.complete) {
 			notWork = true;
 			complete.SetActive(true);
 			open.SetActive(false);

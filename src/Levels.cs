@@ -13,11 +13,11 @@ public class Levels : MonoBehaviour {
     public static levelState GetState(int id)
     {
         // Works only after Start has set Stlevels; an id not in the array reads as close.
-        foreach(Level lv in Stlevels)
+        foreach(Level level in Stlevels)
         {
-            if (lv.id == id)
+            if (level.id == id)
             {
-                return lv.state;
+                return level.state;
             }
         }
 
@@ -43,9 +43,9 @@ public class Levels : MonoBehaviour {
             //if level have same complete save - that level start complere
             for (int i = 0; i < levels.Length; i++)
             {
-                foreach(LevelProgressToSave ss in levelsProgress)
+                foreach(LevelProgressToSave progress in levelsProgress)
                 {
-                    if (ss.isSame(levels[i].id))
+                    if (progress.isSame(levels[i].id))
                     {
                         levels[i].state = levelState.complete;
                     }
@@ -58,7 +58,7 @@ public class Levels : MonoBehaviour {
                 // Opening runs in a second pass after every saved level is marked complete, so a
                 // level that is both unlocked and completed stays complete.
                 if (levels[i].state == levelState.complete)
-                    levels[i].OpenIfNotComplee(levels);
+                    levels[i].OpenIfNotComplete(levels);
             }
         }
     }
@@ -86,9 +86,9 @@ public class Levels : MonoBehaviour {
         public levelState state;
 
         //is it the same level
-        public bool isSame(Level lv)
+        public bool isSame(Level level)
         {
-            if (this.id == lv.id && this.levelIdThaIWillOpen == lv.levelIdThaIWillOpen)
+            if (this.id == level.id && this.levelIdThaIWillOpen == level.levelIdThaIWillOpen)
             {
                 return true;
             }
@@ -96,7 +96,7 @@ public class Levels : MonoBehaviour {
         }
 
         //if level is saved open levels what this level open
-        public void OpenIfNotComplee(Level[] levels)
+        public void OpenIfNotComplete(Level[] levels)
         {
             for (int i = 0; i < levels.Length; i++)
             {

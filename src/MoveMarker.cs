@@ -67,15 +67,15 @@ public class MoveMarker : Marker {
 		RenderingOnOFF(true);
 	}
 
-	protected virtual void RenderingOnOFF(bool t) {
+	protected virtual void RenderingOnOFF(bool on) {
 		// Detaches temporarily so GetComponentsInChildren covers only this marker's own hierarchy,
 		// then restores the parent.
-		Transform pp = transform.parent;
+		Transform parent = transform.parent;
 		transform.parent = null;
 		foreach(Renderer r in gameObject.GetComponentsInChildren<Renderer>()) {
-			r.enabled = t;
+			r.enabled = on;
 		}
-		transform.parent = pp;
+		transform.parent = parent;
 	}
 	
 	protected void checkDistanceEvent() {
@@ -84,10 +84,10 @@ public class MoveMarker : Marker {
 		Marker closest = null;
 		if(player == null) player = Events.GetPlayer();
 		foreach(Marker m in markersMove) {
-			float p = Vector3.Distance(player.transform.position, m.transform.position);
-			if(p < minDist){
+			float dist = Vector3.Distance(player.transform.position, m.transform.position);
+			if(dist < minDist){
 				closest = m;
-				minDist = p;
+				minDist = dist;
 			}
 		}
 		if(closest != null) {

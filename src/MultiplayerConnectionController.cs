@@ -289,9 +289,9 @@ public class MultiplayerConnectionController : MonoBehaviour
     
     public void GetReady()
     {
-        State st = state;
+        State lastState = state;
         state = State.Ready;
-        if(st != State.Paused)
+        if(lastState != State.Paused)
             bt.Send("Ready:" + gameSession);
         else
             bt.Send("ReadyRestore:" + gameSession);

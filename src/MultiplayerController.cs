@@ -28,7 +28,7 @@ public class MultiplayerController : MonoBehaviour {
 
 	public Transform spaunObject;
 
-    bool playerSpauned = false;
+    bool playerSpawned = false;
     public string serviceType = "_onetouchconnect._tcp.";
     public string serviceName = "";
     public int portNumber = 10000;
@@ -37,22 +37,22 @@ public class MultiplayerController : MonoBehaviour {
     
     /// <summary>
     /// Subscribes to the fly events once per spawn. ResetState unsubscribes and clears
-    /// playerSpauned, so the next Update subscribes again without doubling up.
+    /// playerSpawned, so the next Update subscribes again without doubling up.
     /// </summary>
-    void SpaunPlayer()
+    void SpawnPlayer()
     {
-        if (!playerSpauned)
+        if (!playerSpawned)
         {
-            Vector3 sapunPos; 
+            Vector3 spawnPos; 
             // Each role places its own frog at the opposite role's point. ReceiveEvent mirrors
             // this, so the two frogs on one device never share a spawn point.
             if (mtpcc.role == MultiplayerConnectionController.Role.Server)
-                sapunPos = clientSapunPoint.position;
+                spawnPos = clientSapunPoint.position;
             else
-                sapunPos = serverSapunPoint.position;
+                spawnPos = serverSapunPoint.position;
             
-            playerObjectRoot.position = sapunPos; 
-            playerSpauned = true;
+            playerObjectRoot.position = spawnPos; 
+            playerSpawned = true;
             Events.FrogEatFly += FrogEatFly;
             Events.FrogDetectedFly += FrogDetectedFly;
         }
@@ -73,7 +73,7 @@ public class MultiplayerController : MonoBehaviour {
     {
         if (netPlayerObject != null)
             Destroy(netPlayerObject.gameObject);
-        playerSpauned = false;
+        playerSpawned = false;
         netPlayerObject = null;
         myScore = 0;
         playerScore = 0;
@@ -92,13 +92,13 @@ public class MultiplayerController : MonoBehaviour {
                     ":" + playerObject.transform.position.y.ToString(CultureInfo.InvariantCulture) +
                     ":" + playerObject.transform.position.z.ToString(CultureInfo.InvariantCulture)
                );
-        if (!playerSpauned)
+        if (!playerSpawned)
         {
-            SpaunPlayer();
+            SpawnPlayer();
         }
 	}
     
-    public void FrogEatFly(Fly fl, Frog fr)
+    public void FrogEatFly(Fly fly, Frog frog)
     {
         // Catches stop counting at maxScore. Each catch moves one point from the opponent's tally
         // to ours.
@@ -112,7 +112,7 @@ public class MultiplayerController : MonoBehaviour {
         UpdateScore();
     }
     
-    public void FrogDetectedFly(Frog fl, Fly fr)
+    public void FrogDetectedFly(Frog frog, Fly fly)
     {
         Bluetooth.Instance().Send("detect:0");
     }
@@ -124,8 +124,8 @@ public class MultiplayerController : MonoBehaviour {
         if (netPlayerObject == null)
         {
             bool isClient = mtpcc.role == MultiplayerConnectionController.Role.Client;
-            Vector3 sapunPos = (isClient ? clientSapunPoint.position : serverSapunPoint.position);
-            GameObject go = GameObject.Instantiate(netPlayerPrefab, sapunPos, new Quaternion());
+            Vector3 spawnPos = (isClient ? clientSapunPoint.position : serverSapunPoint.position);
+            GameObject go = GameObject.Instantiate(netPlayerPrefab, spawnPos, new Quaternion());
             netPlayerObject = go.GetComponent<NetPlayerConroller>();
         }
 
@@ -137,8 +137,8 @@ public class MultiplayerController : MonoBehaviour {
             break;
         case "hit":
             netPlayerObject.TongueAction();
-            GameObject gog = GameObject.Instantiate(minusOne);
-            gog.transform.position = netPlayerObject.transform.position;
+            GameObject minusOneLabel = GameObject.Instantiate(minusOne);
+            minusOneLabel.transform.position = netPlayerObject.transform.position;
             
             playerScore = int.Parse(events[1]);
             myScore--;

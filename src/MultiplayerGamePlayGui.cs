@@ -58,17 +58,17 @@ public class MultiplayerGamePlayGui : MonoBehaviour
 		if (myScore < 0) 
 		{
 			rightNoSet = false;
-			int i_1 = -myScore;
+			int rightScore = -myScore;
 			for (int i = 0; i < rightFlyes.Count; i++) 
 			{
-				if (i < i_1) {
+				if (i < rightScore) {
 					rightFlyes [i].SetActive (true);
 				} else {
 					rightFlyes [i].SetActive (false);
 				}
 			}
 
-			if (i_1 == rightFlyes.Count) 
+			if (rightScore == rightFlyes.Count) 
 			{
 				lose.SetActive (true);
 				lose.GetComponent<Destroy> ().StartDestroy ();

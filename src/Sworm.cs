@@ -267,10 +267,10 @@ public class Sworm : MonoBehaviour {
             point = new Vector3((UnityEngine.Random.value - 0.5f) * 10, (UnityEngine.Random.value - 0.5f) * 10, (UnityEngine.Random.value - 0.5f) * 10).normalized;
         }
 
-        Vector3 f = Vector3.up * hight.Evaluate(UnityEngine.Random.value);
+        Vector3 lift = Vector3.up * hight.Evaluate(UnityEngine.Random.value);
         // The height curve tilts the direction upward while the distance stays r.
-        Vector3 p = (point*r+f).normalized;
-        return transform.position + (p * r) + additionalUp * new Vector3(0,1,0);
+        Vector3 direction = (point*r+lift).normalized;
+        return transform.position + (direction * r) + additionalUp * new Vector3(0,1,0);
     }
 
 }

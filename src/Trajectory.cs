@@ -27,9 +27,9 @@ public class Trajectory : MonoBehaviour {
     }
 
     public static AnimationCurve getRandomCurve(){
-        // The upper bound of the integer Random.Range is exclusive, so iv is from 0 to 9.
-        int iv = UnityEngine.Random.Range(0, 10);
-        switch(iv){
+        // The upper bound of the integer Random.Range is exclusive, so index is from 0 to 9.
+        int index = UnityEngine.Random.Range(0, 10);
+        switch(index){
         case (0):
             return myTrajectories.curves0;
         case (1):

@@ -22,7 +22,7 @@ public class UnitsController : Controller {
 
 	#endregion
 
-	#region PublicMethof
+	#region PublicMethods
 
 	//not default part for fexable usage
 	public override void Init() 
@@ -164,13 +164,13 @@ public class UnitsController : Controller {
 				// The eaten object replaces the previous fake fly under the same parent, at its
 				// origin with its BaseOject disabled. Nothing is swapped when the frog has no fake
 				// fly.
-				Transform prnt = _frog.fakeFly.transform.parent;
+				Transform parent = _frog.fakeFly.transform.parent;
 				if (_frog.fakeFly != null)
 				{
 					Destroy(_frog.fakeFly);
 				}
 				_frog.fakeFly = unit;
-				_frog.fakeFly.transform.parent = prnt;
+				_frog.fakeFly.transform.parent = parent;
 				_frog.fakeFly.transform.localPosition = new Vector3(0,0,0);
 				_frog.fakeFly.GetComponent<BaseOject>().enabled = false;
 				_frog.fakeFly.SetActive(true);
