@@ -78,9 +78,9 @@ public class BonusCreator : MonoBehaviour {
 		points[3] = transform.position - WHalfDistance*new Vector3(1f,0f,0f)+HHalfDistance*new Vector3(0f,0f,1f);
 		
 		Gizmos.color = Color.blue;
-		for(int i = 0; i < 4; i++) {
+		for(int i = 0; i < points.Length; i++) {
 			int j = i+1;
-			if(j == 4) j = 0;
+			if(j == points.Length) j = 0;
 			Gizmos.DrawLine(points[i],points[j]);
 		}
 	}

@@ -47,7 +47,7 @@ public class ScrollRadialImageSimple : MonoBehaviour {
 
         // Counts the corner angles not yet passed; index is the number of fan triangles. Angle 270
         // passes 0, 45, 135 and 225, leaving index 2.
-        int index = 6;
+        int index = angles.Length;
         foreach (float a in angles){
             if(angle >= a){
                 index--;
@@ -66,8 +66,8 @@ public class ScrollRadialImageSimple : MonoBehaviour {
         {
             // Copies the last index outline points, which run from the swept point around to the
             // top centre.
-            vertices[i + 1] = points[6 - index + i - 1];
-            uv[i + 1] = uvs[6 - index + i - 1];
+            vertices[i + 1] = points[points.Length - index + i - 1];
+            uv[i + 1] = uvs[uvs.Length - index + i - 1];
         }
 
         int[] newTriangles = new int[index * 3];
@@ -101,7 +101,7 @@ public class ScrollRadialImageSimple : MonoBehaviour {
         Vector3 v2 = Vector3.zero;
         float diff = 0;
         float d = 0;
-        for(int i = 0 ; i < 6 ; i ++){
+        for(int i = 0 ; i < angles.Length ; i ++){
             if(angles[i] >= angle){
                 // The angle is above 0 here, so the first match is at i of 1 or more and i - 1 is
                 // never negative.
